@@ -1,0 +1,12 @@
+using System.Windows;
+using System.Windows.Threading;
+
+namespace badbeep
+{
+    /// <summary>
+    /// Interaction logic for App.xaml
+    /// </summary>
+    public partial class App : Application
+    {
+    }
+}
