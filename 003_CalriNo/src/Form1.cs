@@ -505,7 +505,7 @@ namespace CalriNo
 			// This checks only that the system directory appears in the machine Path. Writing a
 			// machine-level variable needs administrator rights, and a restart is asked for
 			// because this process still has the old environment.
-			if (!environmentVariable2.Contains(environmentVariable))
+			if (!(environmentVariable2 ?? environmentVariable).Contains(environmentVariable))
 			{
 				if (MessageBox.Show("严重错误,当前电脑系统的环境变量及相关组件异常,\n是否立刻开启“cydero自动修复功能”进行修复？", "Lccee提示", MessageBoxButtons.YesNo) == DialogResult.No)
 				{
@@ -652,7 +652,7 @@ namespace CalriNo
 					{
 						try
 						{
-							Form2 form = new Form2();
+							fuwustart form = new fuwustart();
 							form.Show();
 							string[] array45 = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\limit.dll", Encoding.UTF8);
 							// Line 300 of limit.dll set to "1" enables service checks and
@@ -761,7 +761,7 @@ namespace CalriNo
 					{
 						try
 						{
-							Form2 form2 = new Form2();
+							fuwustart form2 = new fuwustart();
 							form2.Show();
 						}
 						catch (Exception ex21)
