@@ -104,7 +104,7 @@ namespace CalriNo
 					// gives -1, the cut is empty and the count is 0. Because of that, 0 is used as
 					// "not found", and a marker on the very first line is never rewritten.
 					text2 = text2.Substring(0, num + 1);
-					int num2 = text2.Replace(Environment.NewLine, "111").Length - text2.Length + 1;
+					int num2 = text2.Replace("\r\n", "111").Length - text2.Length + 1;
 					int num3 = num2 - 1;
 					// A zero index means the marker was not found or sits on line one; the file is
 					// left unchanged in both cases.
@@ -117,7 +117,7 @@ namespace CalriNo
 						// or the wrong line is replaced.
 						array2[num3] = ";auto_prepend_file =";
 						// The file is rejoined with CRLF whatever its original breaks were. This
-						// keeps later line-index searches, which count Environment.NewLine,
+						// keeps later line-index searches, which count CRLF breaks,
 						// consistent.
 						string contents = string.Join("\r\n", array2);
 						File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\" + text + "\\php.ini", contents);
@@ -251,7 +251,7 @@ namespace CalriNo
 				string text5 = File.ReadAllText(path + "CYDERO_lib\\" + array12[1] + "\\PHP.ini", Encoding.Default);
 				int num4 = text5.IndexOf("zend_extension =");
 				text5 = text5.Substring(0, num4 + 1);
-				int num5 = text5.Replace(Environment.NewLine, "111").Length - text5.Length + 1;
+				int num5 = text5.Replace("\r\n", "111").Length - text5.Length + 1;
 				int num6 = num5 - 1;
 				if (num6 != 0)
 				{
@@ -272,7 +272,7 @@ namespace CalriNo
 					string text6 = File.ReadAllText(path + "CYDERO_lib\\" + array12[1] + "\\PHP.ini", Encoding.Default);
 					int num7 = text6.IndexOf("session.save_path");
 					text6 = text6.Substring(0, num7 + 1);
-					int num8 = text6.Replace(Environment.NewLine, "111").Length - text6.Length + 1;
+					int num8 = text6.Replace("\r\n", "111").Length - text6.Length + 1;
 					int num9 = num8 - 1;
 					if (num9 != 0)
 					{
@@ -296,7 +296,7 @@ namespace CalriNo
 					// before the real setting, that comment line is the one replaced.
 					int num10 = text7.IndexOf("extension_dir");
 					text7 = text7.Substring(0, num10 + 1);
-					int num11 = text7.Replace(Environment.NewLine, "111").Length - text7.Length + 1;
+					int num11 = text7.Replace("\r\n", "111").Length - text7.Length + 1;
 					int num12 = num11 - 1;
 					if (num12 != 0)
 					{
@@ -322,7 +322,7 @@ namespace CalriNo
 					string text8 = File.ReadAllText(path + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf", Encoding.Default);
 					int num13 = text8.IndexOf("nginx-vhosts-phpwnmp.conf");
 					text8 = text8.Substring(0, num13 + 1);
-					int num14 = text8.Replace(Environment.NewLine, "111").Length - text8.Length + 1;
+					int num14 = text8.Replace("\r\n", "111").Length - text8.Length + 1;
 					int num15 = num14 - 1;
 					if (num15 != 0)
 					{
@@ -351,7 +351,7 @@ namespace CalriNo
 						string text9 = File.ReadAllText(path + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf", Encoding.Default);
 						int num16 = text9.IndexOf("another virtual");
 						text9 = text9.Substring(0, num16 + 1);
-						int num17 = text9.Replace(Environment.NewLine, "111").Length - text9.Length + 1;
+						int num17 = text9.Replace("\r\n", "111").Length - text9.Length + 1;
 						int num18 = num17 - 1;
 						if (num18 != 0)
 						{
@@ -372,7 +372,7 @@ namespace CalriNo
 						// indented listen directive, which is replaced by a bare "#".
 						int num19 = text10.IndexOf("        listen");
 						text10 = text10.Substring(0, num19 + 1);
-						int num20 = text10.Replace(Environment.NewLine, "111").Length - text10.Length + 1;
+						int num20 = text10.Replace("\r\n", "111").Length - text10.Length + 1;
 						int num21 = num20 - 1;
 						if (num21 != 0)
 						{
@@ -391,7 +391,7 @@ namespace CalriNo
 						string text11 = File.ReadAllText(path + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf", Encoding.Default);
 						int num22 = text11.IndexOf("fastcgi_pass   127.0.0.1");
 						text11 = text11.Substring(0, num22 + 1);
-						int num23 = text11.Replace(Environment.NewLine, "111").Length - text11.Length + 1;
+						int num23 = text11.Replace("\r\n", "111").Length - text11.Length + 1;
 						int num24 = num23 - 1;
 						if (num24 != 0)
 						{
@@ -428,7 +428,7 @@ namespace CalriNo
 						// "1", the site's public subfolder is used instead.
 						int num25 = text12.IndexOf("root C:/Users/");
 						text12 = text12.Substring(0, num25 + 1);
-						int num26 = text12.Replace(Environment.NewLine, "111").Length - text12.Length + 1;
+						int num26 = text12.Replace("\r\n", "111").Length - text12.Length + 1;
 						string[] array25 = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\" + array12[1] + "\\PHP_Pack_m.ini", Encoding.Default);
 						int num27 = num26 - 1;
 						if (num27 != 0)
@@ -457,7 +457,7 @@ namespace CalriNo
 						// handled the same way.
 						int num28 = text13.IndexOf("root D:/Users/");
 						text13 = text13.Substring(0, num28 + 1);
-						int num29 = text13.Replace(Environment.NewLine, "111").Length - text13.Length + 1;
+						int num29 = text13.Replace("\r\n", "111").Length - text13.Length + 1;
 						string[] array28 = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\" + array12[1] + "\\PHP_Pack_m.ini", Encoding.Default);
 						int num30 = num29 - 1;
 						if (num30 != 0)
@@ -485,7 +485,7 @@ namespace CalriNo
 					string text14 = File.ReadAllText(path + "CYDERO_lib\\" + array18[1] + "\\php.ini", Encoding.Default);
 					int num31 = text14.IndexOf("disable_functions");
 					text14 = text14.Substring(0, num31 + 1);
-					int num32 = text14.Replace(Environment.NewLine, "111").Length - text14.Length + 1;
+					int num32 = text14.Replace("\r\n", "111").Length - text14.Length + 1;
 					int num33 = num32 - 1;
 					if (num33 != 0)
 					{
@@ -606,7 +606,7 @@ namespace CalriNo
 					string text16 = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf", Encoding.Default);
 					int num34 = text16.IndexOf("nginx.htaccess");
 					text16 = text16.Substring(0, num34 + 1);
-					int num35 = text16.Replace(Environment.NewLine, "111").Length - text16.Length + 1;
+					int num35 = text16.Replace("\r\n", "111").Length - text16.Length + 1;
 					int num36 = num35 - 1;
 					if (num36 != 0)
 					{
@@ -621,7 +621,7 @@ namespace CalriNo
 					string text17 = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf", Encoding.Default);
 					int num37 = text17.IndexOf("nginx.htaccess");
 					text17 = text17.Substring(0, num37 + 1);
-					int num38 = text17.Replace(Environment.NewLine, "111").Length - text17.Length + 1;
+					int num38 = text17.Replace("\r\n", "111").Length - text17.Length + 1;
 					int num39 = num38 - 1;
 					if (num39 != 0)
 					{
@@ -635,7 +635,7 @@ namespace CalriNo
 						string text18 = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf", Encoding.Default);
 						int num40 = text18.IndexOf("nginx.htaccess");
 						text18 = text18.Substring(0, num40 + 1);
-						int num41 = text18.Replace(Environment.NewLine, "111").Length - text18.Length + 1;
+						int num41 = text18.Replace("\r\n", "111").Length - text18.Length + 1;
 						int num42 = num41 - 1;
 						if (num42 != 0)
 						{
@@ -774,7 +774,7 @@ namespace CalriNo
 				string text21 = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Apache\\conf\\extra\\PHP_Pack.ini", Encoding.Default);
 				int num45 = text21.IndexOf("DocumentRoot");
 				text21 = text21.Substring(0, num45 + 1);
-				int num46 = text21.Replace(Environment.NewLine, "111").Length - text21.Length + 1;
+				int num46 = text21.Replace("\r\n", "111").Length - text21.Length + 1;
 				int num47 = num46 - 1;
 				if (num47 != 0)
 				{
@@ -792,7 +792,7 @@ namespace CalriNo
 				string text22 = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Apache\\conf\\extra\\PHP_Pack.ini", Encoding.Default);
 				int num48 = text22.IndexOf("<Directory");
 				text22 = text22.Substring(0, num48 + 1);
-				int num49 = text22.Replace(Environment.NewLine, "111").Length - text22.Length + 1;
+				int num49 = text22.Replace("\r\n", "111").Length - text22.Length + 1;
 				int num50 = num49 - 1;
 				if (num50 != 0)
 				{
@@ -808,7 +808,7 @@ namespace CalriNo
 				string text24 = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Apache\\conf\\extra\\PHP_Pack.ini", Encoding.Default);
 				int num51 = text24.IndexOf("FcgidInitialEnv PHPRC");
 				text24 = text24.Substring(0, num51 + 1);
-				int num52 = text24.Replace(Environment.NewLine, "111").Length - text24.Length + 1;
+				int num52 = text24.Replace("\r\n", "111").Length - text24.Length + 1;
 				int num53 = num52 - 1;
 				if (num53 != 0)
 				{
@@ -820,7 +820,7 @@ namespace CalriNo
 				string text25 = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Apache\\conf\\extra\\PHP_Pack.ini", Encoding.Default);
 				int num54 = text25.IndexOf("FcgidWrapper");
 				text25 = text25.Substring(0, num54 + 1);
-				int num55 = text25.Replace(Environment.NewLine, "111").Length - text25.Length + 1;
+				int num55 = text25.Replace("\r\n", "111").Length - text25.Length + 1;
 				int num56 = num55 - 1;
 				if (num56 != 0)
 				{

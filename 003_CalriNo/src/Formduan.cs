@@ -75,12 +75,12 @@ namespace CalriNo
                     // breaks before the match are counted. If the match is missing, IndexOf gives
                     // -1 and the substring is empty, so the count is 0.
                     str3 = str3.Substring(0, index + 1);
-                    // Replacing each two-character Environment.NewLine with three characters
+                    // Replacing each two-character CRLF with three characters
                     // lengthens the text by one per line break, so the difference is the number of
                     // line breaks before the match, which is the zero-based line index of the
                     // "listen" line. Example: a match on the fourth line has three CRLFs before
                     // it, so the index is 3.
-                    int val2 = str3.Replace(Environment.NewLine, "111").Length - str3.Length;
+                    int val2 = str3.Replace("\r\n", "111").Length - str3.Length;
                     val2 = val2 + 1;
                     // Adding one and then subtracting one leaves the line-break count unchanged.
                     int num4 = val2 - 1;
@@ -105,7 +105,7 @@ namespace CalriNo
                     string str31 = System.IO.File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx-vhosts-phpwnmp-nginx.conf", System.Text.Encoding.Default);
                     int index1 = str31.IndexOf("        listen");
                     str31 = str31.Substring(0, index1 + 1);
-                    int val3 = str31.Replace(Environment.NewLine, "111").Length - str31.Length;
+                    int val3 = str31.Replace("\r\n", "111").Length - str31.Length;
                     val3 = val3 + 1;
                     int num5 = val3 - 1;
                     if (num5 != 0)
@@ -123,7 +123,7 @@ namespace CalriNo
                     string str4 = System.IO.File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf", System.Text.Encoding.Default);
                     int index1 = str4.IndexOf("        listen");
                     str4 = str4.Substring(0, index1 + 1);
-                    int val2 = str4.Replace(Environment.NewLine, "111").Length - str4.Length;
+                    int val2 = str4.Replace("\r\n", "111").Length - str4.Length;
                     val2 = val2 + 1;
                     int num3 = val2 - 1;
                     if (num3 != 0)
@@ -144,7 +144,7 @@ namespace CalriNo
                 // anywhere in the file is used, even one inside a comment.
                 int index2 = str5.IndexOf("Listen");
                 str5 = str5.Substring(0, index2 + 1);
-                int val3 = str5.Replace(Environment.NewLine, "111").Length - str5.Length;
+                int val3 = str5.Replace("\r\n", "111").Length - str5.Length;
                 val3 = val3 + 1;
                 int num4 = val3 - 1;
                 if (num4 != 0)
@@ -162,7 +162,7 @@ namespace CalriNo
                 string str51 = System.IO.File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Apache\\conf\\extra\\PHP_Pack.ini", System.Text.Encoding.Default);
                 int index21 = str51.IndexOf("VirtualHost *:");
                 str51 = str51.Substring(0, index21 + 1);
-                int val31 = str51.Replace(Environment.NewLine, "111").Length - str51.Length;
+                int val31 = str51.Replace("\r\n", "111").Length - str51.Length;
                 val31 = val31 + 1;
                 int num41 = val31 - 1;
                 if (num41 != 0)
@@ -229,7 +229,7 @@ namespace CalriNo
                 // The match is on the first "fastcgi_pass" text, with no indentation required.
                 int index1 = str31.IndexOf("fastcgi_pass");
                 str31 = str31.Substring(0, index1 + 1);
-                int val3 = str31.Replace(Environment.NewLine, "111").Length - str31.Length;
+                int val3 = str31.Replace("\r\n", "111").Length - str31.Length;
                 val3 = val3 + 1;
                 int num5 = val3 - 1;
                 if (num5 != 0)
@@ -247,7 +247,7 @@ namespace CalriNo
                 string str311 = System.IO.File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx-vhosts-phpwnmp-nginx.conf", System.Text.Encoding.Default);
                 int index11 = str311.IndexOf("fastcgi_pass");
                 str311 = str311.Substring(0, index11 + 1);
-                int val33 = str311.Replace(Environment.NewLine, "111").Length - str311.Length;
+                int val33 = str311.Replace("\r\n", "111").Length - str311.Length;
                 val33 = val33 + 1;
                 int num53 = val33 - 1;
                 if (num53 != 0)
@@ -268,7 +268,7 @@ namespace CalriNo
                 string str5 = System.IO.File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\DefaultWebsite_php.conf", System.Text.Encoding.Default);
                 int index1 = str5.IndexOf("fastcgi_pass");
                 str5 = str5.Substring(0, index1 + 1);
-                int val3 = str5.Replace(Environment.NewLine, "111").Length - str5.Length;
+                int val3 = str5.Replace("\r\n", "111").Length - str5.Length;
                 val3 = val3 + 1;
                 int num4 = val3 - 1;
                 if (num4 != 0)

@@ -51,7 +51,7 @@ namespace CalriNo
                     // three chars adds one per newline, so the length gain is the newline count
                     // before the match. For "a\r\nb\r\nnginx.htaccess" the gain is 2, so lineIndex
                     // is 2.
-                    int lineCount = confHead.Replace(Environment.NewLine, "111").Length - confHead.Length + 1;
+                    int lineCount = confHead.Replace("\r\n", "111").Length - confHead.Length + 1;
                     int lineIndex = lineCount - 1;
                     // A miss gives IndexOf -1, an empty head and index 0, so nothing is rewritten.
                     // A match on the first line also gives 0 and is skipped the same way.
@@ -73,7 +73,7 @@ namespace CalriNo
                     string confText = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf", System.Text.Encoding.Default);
                     int includeIndex = confText.IndexOf("nginx.htaccess");
                     string confHead = confText.Substring(0, includeIndex + 1);
-                    int lineCount = confHead.Replace(Environment.NewLine, "111").Length - confHead.Length + 1;
+                    int lineCount = confHead.Replace("\r\n", "111").Length - confHead.Length + 1;
                     int lineIndex = lineCount - 1;
                     if (lineIndex != 0)
                     {
@@ -90,7 +90,7 @@ namespace CalriNo
                     string confText = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf", System.Text.Encoding.Default);
                     int includeIndex = confText.IndexOf("nginx.htaccess");
                     string confHead = confText.Substring(0, includeIndex + 1);
-                    int lineCount = confHead.Replace(Environment.NewLine, "111").Length - confHead.Length + 1;
+                    int lineCount = confHead.Replace("\r\n", "111").Length - confHead.Length + 1;
                     int lineIndex = lineCount - 1;
                     if (lineIndex != 0)
                     {
@@ -122,7 +122,7 @@ namespace CalriNo
                         string phpConfText = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", System.Text.Encoding.Default);
                         int includeIndex = phpConfText.IndexOf("nginx.htaccess");
                         string phpConfHead = phpConfText.Substring(0, includeIndex + 1);
-                        int lineCount = phpConfHead.Replace(Environment.NewLine, "111").Length - phpConfHead.Length + 1;// 注意：不替换的话，替换\r\n后就读不出来啦
+                        int lineCount = phpConfHead.Replace("\r\n", "111").Length - phpConfHead.Length + 1;// 注意：不替换的话，替换\r\n后就读不出来啦
                         int lineIndex = lineCount - 1;
                         if (lineIndex != 0)
                         {
@@ -142,7 +142,7 @@ namespace CalriNo
                         string phpConfText = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", System.Text.Encoding.Default);
                         int includeIndex = phpConfText.IndexOf("nginx.htaccess");
                         string phpConfHead = phpConfText.Substring(0, includeIndex + 1);
-                        int lineCount = phpConfHead.Replace(Environment.NewLine, "111").Length - phpConfHead.Length + 1;// 注意：不替换的话，替换\r\n后就读不出来啦
+                        int lineCount = phpConfHead.Replace("\r\n", "111").Length - phpConfHead.Length + 1;// 注意：不替换的话，替换\r\n后就读不出来啦
                         int lineIndex = lineCount - 1;
                         if (lineIndex != 0)
                         {
@@ -159,7 +159,7 @@ namespace CalriNo
                         string confText = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf", System.Text.Encoding.Default);
                         int includeIndex = confText.IndexOf("nginx.htaccess");
                         string confHead = confText.Substring(0, includeIndex + 1);
-                        int lineCount = confHead.Replace(Environment.NewLine, "111").Length - confHead.Length + 1;
+                        int lineCount = confHead.Replace("\r\n", "111").Length - confHead.Length + 1;
                         int lineIndex = lineCount - 1;
                         if (lineIndex != 0)
                         {
@@ -303,7 +303,7 @@ namespace CalriNo
                     string mainConfText = File.ReadAllText(baseDir + "CYDERO_lib\\Apache\\bin\\apr_crypto_openssl1-18a.dll", System.Text.Encoding.Default);
                     int includeIndex = mainConfText.IndexOf("PHP_Pack.ini");
                     string mainConfHead = mainConfText.Substring(0, includeIndex + 1);
-                    int includeLineCount = mainConfHead.Replace(Environment.NewLine, "111").Length - mainConfHead.Length + 1;
+                    int includeLineCount = mainConfHead.Replace("\r\n", "111").Length - mainConfHead.Length + 1;
                     int includeLineIndex = includeLineCount - 1;
                     if (includeLineIndex != 0)
                     {
@@ -319,7 +319,7 @@ namespace CalriNo
                     string siteText = File.ReadAllText(baseDir + "CYDERO_lib\\Apache\\bin\\apr_crypto_openssl1-12a.dll", System.Text.Encoding.Default);
                     int docRootIndex = siteText.IndexOf("DocumentRoot");
                     string siteHead = siteText.Substring(0, docRootIndex + 1);
-                    int docRootLineCount = siteHead.Replace(Environment.NewLine, "111").Length - siteHead.Length + 1;// 注意：不替换的话，替换\r\n后就读不出来啦
+                    int docRootLineCount = siteHead.Replace("\r\n", "111").Length - siteHead.Length + 1;// 注意：不替换的话，替换\r\n后就读不出来啦
                     string[] packConfig = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", System.Text.Encoding.Default);
                     string[] packIni = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\" + packConfig[1] + "\\PHP_Pack_m.ini", System.Text.Encoding.Default);
                     int docRootLineIndex = docRootLineCount - 1;
@@ -337,7 +337,7 @@ namespace CalriNo
                     // Only the first "<Directory" is rewritten, so it should be the site's block.
                     int directoryIndex = directoryText.IndexOf("<Directory");// 注意：不替换的话，替换\r\n后就读不出来啦
                     string directoryHead = directoryText.Substring(0, directoryIndex + 1);
-                    int directoryLineCount = directoryHead.Replace(Environment.NewLine, "111").Length - directoryHead.Length + 1;
+                    int directoryLineCount = directoryHead.Replace("\r\n", "111").Length - directoryHead.Length + 1;
                     int directoryLineIndex = directoryLineCount - 1;
                     if (directoryLineIndex != 0)
                     {
