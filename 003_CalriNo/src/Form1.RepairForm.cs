@@ -54,17 +54,17 @@ namespace CalriNo
                     process.StandardInput.WriteLine("rd /s /q \"" + fileDir + "\"");
                     process.StandardInput.WriteLine("EXIT");
                     process.StandardOutput.ReadToEnd();
+                    MessageBox.Show("修复成功，请重新打开此软件","修复提示");
                 #endregion
             }
             catch (Exception e)
             {
 
-                // Any error is swallowed, so the message below shows on every path.
-                e.ToString();
+                // Success is told only when the folder was handed to rd; an error is shown instead.
+                MessageBox.Show(e.Message,"修复提示");
             }
           
            
-            MessageBox.Show("修复成功，请重新打开此软件","修复提示");
            
             this.Close();
             // Environment.Exit ends the whole process, main form included, which is why the user

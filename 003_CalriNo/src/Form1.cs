@@ -418,7 +418,7 @@ namespace CalriNo
 					// outside any try block and aborts the load.
 					array23[260] = array22[0] + "\r\n" + array22[1] + "\r\n" + array22[2] + "\r\n" + array22[3] + "\r\n" + array22[4] + "\r\n" + array22[5] + "\r\n" + array22[6] + "\r\n" + array22[7] + "\r\n" + array22[8] + "\r\n" + array22[9] + "\r\n" + array22[10] + "\r\n" + array22[11] + "\r\n" + array22[12] + "\r\n" + array22[13] + "\r\n" + array22[14] + "\r\n" + array22[15] + "\r\n" + array22[16];
 					string contents10 = string.Join("\r\n", array23);
-					File.WriteAllText(path + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", contents10);
+					File.WriteAllText(path + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", contents10, Encoding.Default);
 					string[] array24 = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
 					try
 					{
@@ -443,7 +443,7 @@ namespace CalriNo
 								array26[num27] = str2.Replace("\\", "/");
 							}
 							string contents11 = string.Join("\r\n", array26);
-							File.WriteAllText(path + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", contents11);
+							File.WriteAllText(path + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", contents11, Encoding.Default);
 						}
 					}
 					catch (Exception ex14)
@@ -472,7 +472,7 @@ namespace CalriNo
 								array29[num30] = str4.Replace("\\", "/");
 							}
 							string contents12 = string.Join("\r\n", array29);
-							File.WriteAllText(path + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", contents12);
+							File.WriteAllText(path + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", contents12, Encoding.Default);
 						}
 					}
 					catch (Exception ex15)

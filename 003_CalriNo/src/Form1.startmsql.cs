@@ -55,6 +55,7 @@ namespace CalriNo
             // EXIT ends cmd so ReadToEnd can return; without it this thread would block forever.
             process.StandardInput.WriteLine("EXIT");
             process.StandardOutput.ReadToEnd();
+            process.Dispose();
 
             ServiceController[] services = ServiceController.GetServices();
             bool apache = false;
@@ -78,15 +79,15 @@ namespace CalriNo
                 string[] apche_Path_file = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
                 string mysql_path = ServerdirectoryPath + "CYDERO_lib\\" + apche_Path_file[2] + "\\my.ini";
                
-                // The last line matching wins, and the pattern needs exactly two tabs before "=".
-                // If nothing matches, Port11 stays empty and int.Parse below throws.
+                // The last line matching wins; any spaces or tabs may stand around "=".
+                // If nothing matches, Port11 stays empty and no listener is counted below.
                 foreach (string file in File.ReadAllLines(mysql_path, Encoding.Default))
                 {
                     //mysql            
-                    if (Regex.IsMatch(file, @"^\s*port\t\t=\s*\d+$"))
+                    if (Regex.IsMatch(file, @"^\s*port\s*=\s*\d+$"))
                     {
 
-                        // Keeps only the digits, e.g. "port\t\t= 3306" gives "3306".
+                        // Keeps only the digits, e.g. "port = 3306" gives "3306".
                         string strMysql = Regex.Replace(file, "[^0-9]+", "");
 
                         string strSMysql = strMysql;
@@ -98,7 +99,7 @@ namespace CalriNo
                 System.Net.IPEndPoint[] ipEndPoints = ipGlobalProperties.GetActiveTcpListeners();
 
                 // Counts active TCP listeners on this port on any local address.
-                int count = ipEndPoints.Count((System.Net.IPEndPoint o) => o.Port == int.Parse(Port11));
+                int count = ipEndPoints.Count((System.Net.IPEndPoint o) => o.Port.ToString() == Port11);
                 if (count > 0)
                 {
                     // No just closes; Yes opens the tutorial page in the default browser, then

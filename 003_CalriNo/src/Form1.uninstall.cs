@@ -110,6 +110,7 @@ namespace CalriNo
             process.StandardInput.WriteLine("sc delete .CalriNo_mysql");
             process.StandardInput.WriteLine("EXIT");
             process.StandardOutput.ReadToEnd();
+            process.Dispose();
 
             this.Close();
         }

@@ -170,7 +170,7 @@ namespace CalriNo
 				// throws here, and the empty catch leaves the tooltip blank.
 				var curpid = dataGridView1.Rows[e.RowIndex].Cells["c_pid"].Value.ToString();
 				var item = portList.Find(cp => cp.PID.Equals(curpid));
-				e.ToolTipText = ((!string.IsNullOrEmpty(dataGridView1.Rows[e.RowIndex].Cells["C_FileName"].Value.ToString())) ? ("关联文件:" + dataGridView1.Rows[e.RowIndex].Cells["C_FileName"].Value.ToString() + "\r\n") : "") + "启动时间:" + item.BindProcess.StartTime.ToLongTimeString() + "\r\n" + "占用时间:" + item.BindProcess.UserProcessorTime.TotalMinutes + "秒\r\n" + "专用内存大小:" + item.BindProcess.PrivateMemorySize64 / 1024 + "KB";
+				e.ToolTipText = ((!string.IsNullOrEmpty(dataGridView1.Rows[e.RowIndex].Cells["C_FileName"].Value.ToString())) ? ("关联文件:" + dataGridView1.Rows[e.RowIndex].Cells["C_FileName"].Value.ToString() + "\r\n") : "") + "启动时间:" + item.BindProcess.StartTime.ToLongTimeString() + "\r\n" + "占用时间:" + item.BindProcess.UserProcessorTime.TotalSeconds + "秒\r\n" + "专用内存大小:" + item.BindProcess.PrivateMemorySize64 / 1024 + "KB";
 			}
 			catch
 			{
@@ -186,7 +186,7 @@ namespace CalriNo
 				// keeps the label unchanged in that case.
 				var curpid = dataGridView1.CurrentRow.Cells["c_pid"].Value.ToString();
 				var item = portList.Find(cp => cp.PID.Equals(curpid));
-				infoLabel.Text = ((!string.IsNullOrEmpty(dataGridView1.CurrentRow.Cells["C_FileName"].Value.ToString())) ? ("文件位置:" + dataGridView1.CurrentRow.Cells["C_FileName"].Value.ToString() + "\r\n") : "") + "启动日期:" + item.BindProcess.StartTime.ToLongTimeString() + "\r\n" + "占用时间:" + item.BindProcess.UserProcessorTime.TotalMinutes + "秒\r\n";
+				infoLabel.Text = ((!string.IsNullOrEmpty(dataGridView1.CurrentRow.Cells["C_FileName"].Value.ToString())) ? ("文件位置:" + dataGridView1.CurrentRow.Cells["C_FileName"].Value.ToString() + "\r\n") : "") + "启动时间:" + item.BindProcess.StartTime.ToLongTimeString() + "\r\n" + "占用时间:" + item.BindProcess.UserProcessorTime.TotalSeconds + "秒\r\n";
 			}
 			catch
 			{
@@ -202,9 +202,10 @@ namespace CalriNo
 				MessageBox.Show("端口号不能为空！请输入数字！", "Lccee提示");
 				return;
 			}
-			double result;
-			// TryParse runs first so that float.Parse below cannot throw on non-numeric text.
-			if (!double.TryParse(portTextBox.Text, out result))
+			int result;
+			// TryParse runs first so that float.Parse and int.Parse below cannot throw on text
+			// that is not a whole number.
+			if (!int.TryParse(portTextBox.Text, out result))
 			{
 				MessageBox.Show("输入的内容必须为数字！", "Lccee提示");
 				portTextBox.Text = "";
@@ -301,7 +302,7 @@ namespace CalriNo
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void forceKillMenuItem_Click(object sender, EventArgs e)
 		{
-			string value = dataGridView1.CurrentRow.Cells["C_FileName"].Value.ToString();
+			string value = dataGridView1.CurrentRow?.Cells["C_FileName"].Value.ToString();
 			if (string.IsNullOrEmpty(value))
 			{
 				return;
@@ -328,6 +329,7 @@ namespace CalriNo
 				// the child could block on it.
 				process.StandardOutput.ReadToEnd();
 				process.WaitForExit();
+				process.Dispose();
 				MessageBox.Show("已终止进程文件" + text + "." + text2, "Lccee提示");
 				showListButton_Click(null, null);
 			}
@@ -336,7 +338,7 @@ namespace CalriNo
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void openLocationMenuItem_Click(object sender, EventArgs e)
 		{
-			string value = dataGridView1.CurrentRow.Cells["C_FileName"].Value.ToString();
+			string value = dataGridView1.CurrentRow?.Cells["C_FileName"].Value.ToString();
 			if (string.IsNullOrEmpty(value))
 			{
 				return;

@@ -22,11 +22,11 @@ namespace CalriNo
         {
             if (textBox3.Text.Length == 0)
             { MessageBox.Show("端口不能为空！请输入数字！", "Lccee提示"); return; }
-            double n;
+            int n;
             bool isNum;
-            // TryParse uses the current culture and accepts any double, so a non-integer value
-            // gets through this check.
-            isNum = double.TryParse(textBox3.Text, out n);
+            // Only a whole number gets through, so Int32.Parse below cannot throw on a decimal
+            // point or a thousands separator.
+            isNum = int.TryParse(textBox3.Text, out n);
             if (!isNum)
             {
                 MessageBox.Show("输入的内容必须为数字！", "Lccee提示");
@@ -96,10 +96,9 @@ namespace CalriNo
                         // dropped.
                         lines3[num4] = "        listen       " + textBox3.Text + ";";
                         // The lines are rejoined with CRLF and the file gets no trailing line
-                        // break. WriteAllText then writes UTF-8, whatever encoding was used to
-                        // read the file.
+                        // break. It is written in the encoding it was read with.
                         string replacetxt1 = string.Join("\r\n", lines3);
-                        System.IO.File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", replacetxt1);
+                        System.IO.File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", replacetxt1, System.Text.Encoding.Default);
                     }
 
                     string str31 = System.IO.File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx-vhosts-phpwnmp-nginx.conf", System.Text.Encoding.Default);
@@ -115,7 +114,7 @@ namespace CalriNo
 
                         lines31[num5] = "        listen       " + textBox3.Text + ";";
                         string replacetxt11 = string.Join("\r\n", lines31);
-                        System.IO.File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx-vhosts-phpwnmp-nginx.conf", replacetxt11);
+                        System.IO.File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx-vhosts-phpwnmp-nginx.conf", replacetxt11, System.Text.Encoding.Default);
                     }
                 }
                 else
@@ -129,7 +128,7 @@ namespace CalriNo
                     if (num3 != 0)
                     {
 
-                        string[] lines35 = System.IO.File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf", System.Text.Encoding.Default);
+                        string[] lines35 = System.IO.File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf", System.Text.Encoding.UTF8);
 
                         lines35[num3] = "        listen       " + textBox3.Text + ";";
                         string replacetxt2 = string.Join("\r\n", lines35);
@@ -147,7 +146,7 @@ namespace CalriNo
                 int val3 = str5.Replace("\r\n", "111").Length - str5.Length;
                 val3 = val3 + 1;
                 int num4 = val3 - 1;
-                if (num4 != 0)
+                if (index2 >= 0)
                 {
 
                     string[] lines34 = System.IO.File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Apache\\conf\\extra\\PHP_Pack.ini", System.Text.Encoding.UTF8);
@@ -165,7 +164,7 @@ namespace CalriNo
                 int val31 = str51.Replace("\r\n", "111").Length - str51.Length;
                 val31 = val31 + 1;
                 int num41 = val31 - 1;
-                if (num41 != 0)
+                if (index21 >= 0)
                 {
 
                     string[] lines31 = System.IO.File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Apache\\conf\\extra\\PHP_Pack.ini", System.Text.Encoding.UTF8);
@@ -192,9 +191,9 @@ namespace CalriNo
         {
             if (textBox1.Text.Length == 0)
             { MessageBox.Show("端口不能为空！请输入数字！", "Lccee提示"); return; }
-            double n;
+            int n;
             bool isNum;
-            isNum = double.TryParse(textBox1.Text, out n);
+            isNum = int.TryParse(textBox1.Text, out n);
             if (!isNum)
             {
                 MessageBox.Show("输入的内容必须为数字！", "Lccee提示");
@@ -241,7 +240,7 @@ namespace CalriNo
                     // the port back.
                     lines31[num5] = "            fastcgi_pass   127.0.0.1:" + textBox1.Text + ";";
                     string replacetxt11 = string.Join("\r\n", lines31);
-                    System.IO.File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", replacetxt11);
+                    System.IO.File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", replacetxt11, System.Text.Encoding.Default);
                 }
 
                 string str311 = System.IO.File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx-vhosts-phpwnmp-nginx.conf", System.Text.Encoding.Default);
@@ -257,7 +256,7 @@ namespace CalriNo
 
                     lines31[num53] = "            fastcgi_pass   127.0.0.1:" + textBox1.Text + ";";
                     string replacetxt11 = string.Join("\r\n", lines31);
-                    System.IO.File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx-vhosts-phpwnmp-nginx.conf", replacetxt11);
+                    System.IO.File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx-vhosts-phpwnmp-nginx.conf", replacetxt11, System.Text.Encoding.Default);
                 }
                 MessageBox.Show("FCGI端口修改成功，重启服务后生效", "关于软件");
             }

@@ -134,7 +134,7 @@ namespace CalriNo
                             phpConfLines[lineIndex] = "             include " + tempSitePathSlashes + "/nginx.htaccess;";
                             if (limits[118] == "1") phpConfLines[lineIndex] = "             include " + tempSitePathSlashes + "/public/nginx.htaccess;";
                             string newPhpConf = String.Join("\r\n", phpConfLines);
-                            File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", newPhpConf);
+                            File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", newPhpConf, System.Text.Encoding.Default);
                         }
                     }
                     else
@@ -149,7 +149,7 @@ namespace CalriNo
                             string[] phpConfLines = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", System.Text.Encoding.Default);
                             phpConfLines[lineIndex] = "#            include " + Path.GetTempPath() + packIni[0] + "\\" + siteConfig[3] + "\\nginx.htaccess;";
                             string newPhpConf = String.Join("\r\n", phpConfLines);
-                            File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", newPhpConf);
+                            File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", newPhpConf, System.Text.Encoding.Default);
                         }
                     }
                     // The bundled htdocs include is commented out so that only the temp-folder
@@ -184,7 +184,7 @@ namespace CalriNo
                     string[] configReload = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", System.Text.Encoding.Default);
                     // Both the PHP and the Nginx helpers get the same port that Nginx forwards to,
                     // so php-cgi listens where fastcgi_pass points.
-                    string startCommand = baseDir + "CYDERO_lib\\system\\nginx_Pack.exe " + baseDir + "CYDERO_lib\\system\\php-cgi_Pack.exe \"" + baseDir + "CYDERO_lib\\" + systemConfig[1] + "\\php-cgi.exe -c " + baseDir + "CYDERO_lib\\" + systemConfig[1] + "\\php.ini\" -n 2 -i 127.0.0.1 -p " + fastCgiPort;
+                    string startCommand = "\"" + baseDir + "CYDERO_lib\\system\\nginx_Pack.exe\" \"" + baseDir + "CYDERO_lib\\system\\php-cgi_Pack.exe\" \"" + baseDir + "CYDERO_lib\\" + systemConfig[1] + "\\php-cgi.exe -c " + baseDir + "CYDERO_lib\\" + systemConfig[1] + "\\php.ini\" -n 2 -i 127.0.0.1 -p " + fastCgiPort;
                     Process process = new Process();
                     process.StartInfo.FileName = "cmd.exe";
                     process.StartInfo.UseShellExecute = false;
@@ -236,7 +236,7 @@ namespace CalriNo
                             fastCgiPort = portDigits.Substring(6);
                         }
                     string[] configReload = File.ReadAllLines(baseDir + "CYDERO_lib\\system\\phpsys_cydero.config", System.Text.Encoding.Default);
-                    string startCommand = baseDir + "CYDERO_lib\\system\\nginx_Pack.exe " + baseDir + "CYDERO_lib\\system\\php-cgi_Pack.exe \"" + baseDir + "CYDERO_lib\\" + systemConfig[1] + "\\php-cgi.exe -c " + baseDir + "CYDERO_lib\\" + systemConfig[1] + "\\php.ini\" -n 2 -i 127.0.0.1 -p " + fastCgiPort;
+                    string startCommand = "\"" + baseDir + "CYDERO_lib\\system\\nginx_Pack.exe\" \"" + baseDir + "CYDERO_lib\\system\\php-cgi_Pack.exe\" \"" + baseDir + "CYDERO_lib\\" + systemConfig[1] + "\\php-cgi.exe -c " + baseDir + "CYDERO_lib\\" + systemConfig[1] + "\\php.ini\" -n 2 -i 127.0.0.1 -p " + fastCgiPort;
                     Process process = new Process();
                     process.StartInfo.FileName = "cmd.exe";
                     process.StartInfo.UseShellExecute = false;
@@ -348,7 +348,7 @@ namespace CalriNo
                     }
 
                     //多条命令写法
-                    string installCommand = baseDir + "CYDERO_lib\\Apache\\bin\\httpd.exe -f " + baseDir + "CYDERO_lib\\Apache\\bin\\apr_crypto_openssl1-18a.dll" + " -k install -n .CalriNo_Apache";
+                    string installCommand = "\"" + baseDir + "CYDERO_lib\\Apache\\bin\\httpd.exe\" -f \"" + baseDir + "CYDERO_lib\\Apache\\bin\\apr_crypto_openssl1-18a.dll\"" + " -k install -n .CalriNo_Apache";
                     Process process = new Process();
                     process.StartInfo.FileName = "cmd.exe";
                     process.StartInfo.UseShellExecute = false;
@@ -366,6 +366,7 @@ namespace CalriNo
                     // ReadToEnd blocks until cmd runs EXIT, so the service check below sees the
                     // state after net start has finished.
                     string output = process.StandardOutput.ReadToEnd();
+                    process.Dispose();
                     string[] limitLines = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\limit.dll", System.Text.Encoding.Default);
                     if (limitLines[16] == "1")
                     {
@@ -387,7 +388,7 @@ namespace CalriNo
                 else
                 {
                     string[] siteConfig = File.ReadAllLines(baseDir + "CYDERO_lib\\system\\phpsys_cydero.config", System.Text.Encoding.Default);
-                    string installCommand = baseDir + "CYDERO_lib\\Apache\\bin\\httpd.exe -f " + baseDir + "CYDERO_lib\\Apache\\conf\\httpd.conf" + " -k install -n .CalriNo_Apache";
+                    string installCommand = "\"" + baseDir + "CYDERO_lib\\Apache\\bin\\httpd.exe\" -f \"" + baseDir + "CYDERO_lib\\Apache\\conf\\httpd.conf\"" + " -k install -n .CalriNo_Apache";
                     Process process = new Process();
                     process.StartInfo.FileName = "cmd.exe";
                     process.StartInfo.UseShellExecute = false;
@@ -401,6 +402,7 @@ namespace CalriNo
                     process.StandardInput.WriteLine("net start .CalriNo_Apache");
                     process.StandardInput.WriteLine("EXIT");
                     string output = process.StandardOutput.ReadToEnd();
+                    process.Dispose();
                     string[] limitLines = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\limit.dll", System.Text.Encoding.Default);
                     if (limitLines[16] == "1")
                     {
@@ -451,7 +453,7 @@ namespace CalriNo
                     IPEndPoint[] listeners = ipProperties.GetActiveTcpListeners();
                     // Counts active TCP listeners on that port. Any hit is taken to be the reason
                     // Apache failed to start.
-                    int usedCount = listeners.Count(listener => listener.Port == int.Parse(sitePort));
+                    int usedCount = listeners.Count(listener => listener.Port.ToString() == sitePort);
                     if (usedCount > 0)
                     {
                         // Yes opens the help page and No closes at once. Both answers end with the

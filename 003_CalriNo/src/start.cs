@@ -121,7 +121,7 @@ namespace CalriNo
                             string addra = addrb.Replace(@"\", @"/");
                             word2[nline] = "             include " + addra + @"/nginx.htaccess;";
                             string str = String.Join("\r\n", word2);
-                            File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Nginx-PHPWNMP\docs\php.dll", str);
+                            File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Nginx-PHPWNMP\docs\php.dll", str, Encoding.Default);
                         }
                     }
                     else
@@ -136,7 +136,7 @@ namespace CalriNo
                             string[] word2 = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Nginx-PHPWNMP\docs\php.dll", Encoding.Default);
                             word2[nline] = "#            include " + @Path.GetTempPath() + @wordp[0] + @"\" + @wordp1[3] + @"\nginx.htaccess;";
                             string str = String.Join("\r\n", word2);
-                            File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Nginx-PHPWNMP\docs\php.dll", str);
+                            File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Nginx-PHPWNMP\docs\php.dll", str, Encoding.Default);
                         }
                     }
                     // In this mode the include in conf\nginx.conf is always commented out, so only
@@ -171,7 +171,7 @@ namespace CalriNo
                             }
                         }
                         string[] files1aa = File.ReadAllLines(spath + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
-                        string wordx = spath + @"CYDERO_lib\system\nginx_Pack.exe " + spath + @"CYDERO_lib\system\php-cgi_Pack.exe " + '\u0022' + spath + @"CYDERO_lib\" + filelookiis[1] + @"\php-cgi.exe -c " + spath + @"CYDERO_lib\" + filelookiis[1] + @"\php.ini" + '\u0022' + @" -n 2 -i 127.0.0.1 -p " + num;
+                        string wordx = '\u0022' + spath + @"CYDERO_lib\system\nginx_Pack.exe" + '\u0022' + " \u0022" + spath + @"CYDERO_lib\system\php-cgi_Pack.exe" + '\u0022' + " \u0022" + spath + @"CYDERO_lib\" + filelookiis[1] + @"\php-cgi.exe -c " + spath + @"CYDERO_lib\" + filelookiis[1] + @"\php.ini" + '\u0022' + @" -n 2 -i 127.0.0.1 -p " + num;
                         Process p2 = new Process();
                         p2.StartInfo.FileName = "cmd.exe";
                         p2.StartInfo.UseShellExecute = false;
@@ -200,7 +200,6 @@ namespace CalriNo
                                     string aa = Regex.Replace(line1, "[^0-9]+", "");
                                     string a = aa;
                                     string b = a;
-                                    if (filefcgi[4] != "1")
                                     {
                                         Process.Start("http://localhost:" + b + @"/");
                                     }
@@ -230,7 +229,7 @@ namespace CalriNo
                         }
                     }
                     string[] files1aa = File.ReadAllLines(spath + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
-                    string wordx = spath + @"CYDERO_lib\system\nginx_Pack.exe " + spath + @"CYDERO_lib\system\php-cgi_Pack.exe " + '\u0022' + spath + @"CYDERO_lib\" + filelookiis[1] + @"\php-cgi.exe -c " + spath + @"CYDERO_lib\" + filelookiis[1] + @"\php.ini" + '\u0022' + @" -n 2 -i 127.0.0.1 -p " + num;
+                    string wordx = '\u0022' + spath + @"CYDERO_lib\system\nginx_Pack.exe" + '\u0022' + " \u0022" + spath + @"CYDERO_lib\system\php-cgi_Pack.exe" + '\u0022' + " \u0022" + spath + @"CYDERO_lib\" + filelookiis[1] + @"\php-cgi.exe -c " + spath + @"CYDERO_lib\" + filelookiis[1] + @"\php.ini" + '\u0022' + @" -n 2 -i 127.0.0.1 -p " + num;
                     Process p2 = new Process();
                     p2.StartInfo.FileName = "cmd.exe";
                     p2.StartInfo.UseShellExecute = false;
@@ -297,19 +296,20 @@ namespace CalriNo
                     string str13a = String.Join("\r\n", word2aar);
                     File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12a.dll", str13a);
 
-                    // Points the include line that mentions PHP_Pack.ini at the generated vhost
-                    // file. The line is found with the same break-count method as above.
-                    string Content = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-18a.dll", Encoding.Default);
+                    // Points the include line that mentions PHP_Pack.ini, in the main config that
+                    // httpd is installed with below, at the generated vhost file. The line is found
+                    // with the same break-count method as above.
+                    string Content = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12.dll", Encoding.Default);
                     int FirstIndex = Content.IndexOf("PHP_Pack.ini");
                     Content = Content.Substring(0, FirstIndex + 1);
                     int Line = Content.Replace("\r\n", "111").Length - Content.Length + 1;
                     int nline = Line - 1;
                     if (nline != 0)
                     {
-                        string[] word = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-18a.dll", System.Text.Encoding.UTF8);
+                        string[] word = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12.dll", System.Text.Encoding.UTF8);
                         word[nline] = "Include bin/apr_crypto_openssl1-12a.dll";
                         string str = String.Join("\r\n", word);
-                        File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-18a.dll", str);
+                        File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12.dll", str);
                     }
 
 
@@ -348,7 +348,7 @@ namespace CalriNo
                         string str = String.Join("\r\n", word);
                         File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12a.dll", str);
                     }
-                    string wordx = spath + @"CYDERO_lib\Apache\bin\httpd.exe -f " + spath + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12.dll -k install -n .CalriNo_Apache";
+                    string wordx = '\u0022' + spath + @"CYDERO_lib\Apache\bin\httpd.exe" + '\u0022' + " -f \u0022" + spath + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12.dll" + '\u0022' + " -k install -n .CalriNo_Apache";
                     Process p = new Process();
                     p.StartInfo.FileName = "cmd.exe";
                     p.StartInfo.UseShellExecute = false;
@@ -371,7 +371,7 @@ namespace CalriNo
                 else
                 {
                     string[] files1ab = File.ReadAllLines(spath + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
-                    string wordx = spath + @"CYDERO_lib\Apache\bin\httpd.exe -f " + spath + @"CYDERO_lib\Apache\conf\cydero.com\cydero.com-privolia.com-5.6.conf -k install -n .CalriNo_Apache";
+                    string wordx = '\u0022' + spath + @"CYDERO_lib\Apache\bin\httpd.exe" + '\u0022' + " -f \u0022" + spath + @"CYDERO_lib\Apache\conf\cydero.com\cydero.com-privolia.com-5.6.conf" + '\u0022' + " -k install -n .CalriNo_Apache";
                     Process p = new Process();
                     p.StartInfo.FileName = "cmd.exe";
                     p.StartInfo.UseShellExecute = false;
@@ -417,7 +417,7 @@ namespace CalriNo
                         // Any active TCP listener on the site port counts as a conflict. If this
                         // service were running it would have been found above, so a listener here
                         // is another program.
-                        int count = ipEndPoints.Count(o => o.Port == int.Parse(_Port11));
+                        int count = ipEndPoints.Count(o => o.Port.ToString() == _Port11);
                         if (count > 0)
                         {
                             // Any answer other than No opens the help page. Both answers close the

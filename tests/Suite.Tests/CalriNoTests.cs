@@ -270,7 +270,7 @@ namespace Suite.Tests
                 Assert.Contains("  <Directory \"" + Path.GetTempPath() + "CalriNo_site\\www\">", site);
                 Assert.Contains("Include bin/apr_crypto_openssl1-12a.dll", File.ReadAllText(LibFile("Apache\\bin\\apr_crypto_openssl1-18a.dll")));
                 Assert.Contains("ServerRoot", File.ReadAllText(LibFile("Apache\\bin\\apr_crypto_openssl1-12.dll")));
-                Assert.Contains("-k install -n .CalriNo_Apache", Log());
+                Assert.Contains("\"" + Bin + "CYDERO_lib\\Apache\\bin\\httpd.exe\" -f \"" + Bin + "CYDERO_lib\\Apache\\bin\\apr_crypto_openssl1-18a.dll\" -k install -n .CalriNo_Apache", Log());
             });
         }
 
@@ -289,8 +289,44 @@ namespace Suite.Tests
 
                 Assert.True(Pump(() => Services() == ".CalriNo_mysql\tRunning" && Log().Contains("start nginx")), Services());
                 string launcher = Log().Split('\n').Single(line => line.Contains("nginx_Pack.exe"));
+                Assert.StartsWith("\"" + Bin + "CYDERO_lib\\system\\nginx_Pack.exe\" \"" + Bin + "CYDERO_lib\\system\\php-cgi_Pack.exe\" \"", launcher);
                 Assert.EndsWith("php.ini\" -n 2 -i 127.0.0.1 -p " + fastCgiPort, launcher);
             });
+        }
+
+        /// <summary>
+        /// MySQL that does not start: a command interpreter that runs nothing stands before the
+        /// stand-in on PATH, so the port check reads my.ini, here with a port line spaced by hand.
+        /// </summary>
+        [Fact]
+        public void StartMySqlReportsItsPortTakenWhenTheServiceDoesNotRun()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+            SetLine("MySQL\\my.ini", 1, "port = " + port);
+            string idle = Path.Combine(Host, "idle");
+            Directory.CreateDirectory(idle);
+            File.WriteAllText(Path.Combine(idle, "cmd.exe"), "#!/bin/sh\nsed -n '/^EXIT/q'\n");
+            Process.Start("chmod", "+x " + Path.Combine(idle, "cmd.exe")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            OnUiThread(() =>
+            {
+                Form1 form = Start();
+                Environment.SetEnvironmentVariable("PATH", idle + ":" + path);
+                try
+                {
+                    new startmsql { Owner = form }.xiancheng();
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("PATH", path);
+                }
+            });
+            listener.Stop();
+
+            Assert.Equal(new[] { "到期提醒", "Lccee提示" }, captions);
+            Assert.Contains("数据库端口：" + port + "已经被占用", messages[1]);
         }
 
         [Fact]
@@ -348,7 +384,9 @@ namespace Suite.Tests
         [InlineData("eighty", "必须为数字")]
         [InlineData("70000", "超过范围")]
         [InlineData("taken", "已经被占用")]
-        public void PortChangeRefusesABadPort(string input, string message)
+        [InlineData("80.5", "必须为数字")]
+        [InlineData("90.5", "必须为数字", "textBox1", "button1_Click")]
+        public void PortChangeRefusesABadPort(string input, string message, string box = "textBox3", string handler = "button3_Click")
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -358,9 +396,9 @@ namespace Suite.Tests
                 Form1 form = Start();
                 Call(form, "ChangePortMenuItem_Click");
                 Formduan change = OpenForm<Formduan>();
-                ((TextBox)Field(change, "textBox3")).Text = input == "taken" ? ((IPEndPoint)listener.LocalEndpoint).Port.ToString() : input;
+                ((TextBox)Field(change, box)).Text = input == "taken" ? ((IPEndPoint)listener.LocalEndpoint).Port.ToString() : input;
 
-                Call(change, "button3_Click");
+                Call(change, handler);
 
                 Assert.Equal("Lccee提示", captions[1]);
                 Assert.Contains(message, messages[1]);
@@ -375,6 +413,7 @@ namespace Suite.Tests
         [InlineData("", "Lccee提示", "端口号不能为空")]
         [InlineData("x", "Lccee提示", "必须为数字")]
         [InlineData("-1", "Lccee提示", "超过范围")]
+        [InlineData("80.5", "Lccee提示", "必须为数字")]
         public void PortQueryChecksOnePort(string input, string caption, string message)
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
