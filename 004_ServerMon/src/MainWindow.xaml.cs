@@ -254,7 +254,7 @@ namespace ServerMon
             DyncLines.Add(new CInfo("校验服务端口:  8282"));
             result.AsyncWaitHandle.WaitOne(300, false);
 
-            if (!result.IsCompleted)
+            if (!result.IsCompleted || !socket.Connected)
             {
                 CInfo info1 = new CInfo("结果:  端口连接失败");
                 info1.setcolor("Red");

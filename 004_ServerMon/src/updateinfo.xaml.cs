@@ -39,6 +39,7 @@ namespace ServerMon
 
                 if (Directory.Exists(SourcePath))
                 {
+                    ret = true;
                     if (Directory.Exists(DestinationPath) == false)
                         Directory.CreateDirectory(DestinationPath);
 
@@ -54,7 +55,6 @@ namespace ServerMon
                             ret = false;
                     }
                 }
-                ret = true;
             }
             catch (Exception)
             {
@@ -122,8 +122,7 @@ namespace ServerMon
                 else
                 {
                     UpdateRet.Text += "文件升级开始\r\n";
-                    CopyDirectory(srcpath, srcpath_, true);
-                    UpdateRet.Text += "文件升级完成\r\n";
+                    UpdateRet.Text += CopyDirectory(srcpath, srcpath_, true) ? "文件升级完成\r\n" : "文件升级失败\r\n";
                 }
 
                 if (File.Exists(phppath))
