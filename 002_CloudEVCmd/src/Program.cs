@@ -87,6 +87,9 @@ namespace CloudEVCmd
                         data = args[2];
                         break;
                     }
+                // More than three arguments are not understood, so nothing is sent either.
+                default:
+                    return;
             }
             // The server is checked again even if it was just found. If it fails, the saved
             // address is blanked so the next run probes again.

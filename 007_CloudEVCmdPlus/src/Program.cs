@@ -61,6 +61,9 @@ namespace CloudEVCmdPlus
                     ip = args[0];
                     jsstr = args[2];
                     break;
+
+                default:  //more arguments than understood
+                    return;
             }
 
             //Only used to check if app had communicated with server
