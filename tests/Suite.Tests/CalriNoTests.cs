@@ -55,7 +55,7 @@ namespace Suite.Tests
         public CalriNoTests()
         {
             if (Directory.Exists(Lib)) Directory.Delete(Lib, true);
-            string sample = Path.Combine(Repo, "003_CalriNo", "CYDERO_lib");
+            string sample = Path.Combine(Repo, "CalriNo", "CYDERO_lib");
             foreach (string file in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
             {
                 string copy = Lib + file.Substring(sample.Length);
