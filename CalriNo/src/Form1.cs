@@ -15,7 +15,7 @@ namespace CalriNo
 {
 	public class Form1 : Form
 	{
-		public static ManualResetEvent StartupSignal = default(ManualResetEvent);
+		public static ManualResetEvent StartupSignal = new ManualResetEvent(initialState: false);
 
 		private IContainer components;
 
@@ -56,11 +56,6 @@ namespace CalriNo
 		private Timer integrityTimer;
 
 		private Button button1;
-
-		static Form1()
-		{
-			StartupSignal = new ManualResetEvent(initialState: false);
-		}
 
 		public Form1()
 		{
@@ -407,10 +402,9 @@ namespace CalriNo
 					}
 					string sourceFileName2 = path + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx_php_fcgi.dll";
 					string destFileName2 = path + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll";
-					bool overwrite = true;
 					// The template is recopied with overwrite on every launch. This means line 260
 					// and the root lines always start from the shipped text.
-					File.Copy(sourceFileName2, destFileName2, overwrite);
+					File.Copy(sourceFileName2, destFileName2, overwrite: true);
 					string[] array22 = File.ReadAllLines(path + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx-vhosts-phpwnmp-nginx.conf", Encoding.Default);
 					string[] array23 = File.ReadAllLines(path + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", Encoding.Default);
 					// Line 260 of the template is replaced by the first 17 lines of the vhost file
@@ -733,10 +727,8 @@ namespace CalriNo
 												// matching line opens its own browser tab.
 												if (Regex.IsMatch(input, "^\\s*Listen\\s*\\d+$"))
 												{
-													string input2 = Regex.Replace(input, "[^0-9]+", "");
-													string value = input2;
-													string value2 = value;
-													Process.Start("http://localhost:" + value2 + "/");
+													string port = Regex.Replace(input, "[^0-9]+", "");
+													Process.Start("http://localhost:" + port + "/");
 												}
 											}
 										}
@@ -883,10 +875,8 @@ namespace CalriNo
 							{
 								if (Regex.IsMatch(input3, "^\\s*Listen\\s*\\d+$"))
 								{
-									string input4 = Regex.Replace(input3, "[^0-9]+", "");
-									string value3 = input4;
-									string value4 = value3;
-									Process.Start("http://localhost:" + value4 + "/");
+									string port = Regex.Replace(input3, "[^0-9]+", "");
+									Process.Start("http://localhost:" + port + "/");
 								}
 							}
 						}
@@ -911,9 +901,7 @@ namespace CalriNo
 			// Each kill is followed by a wait for exit so that the uninstall form starts after the
 			// processes are gone. Any failure is logged to the event log and the loop continues
 			// with the next process.
-			Process[] processesByName = Process.GetProcessesByName("php-cgi_Pack");
-			Process[] array = processesByName;
-			foreach (Process process in array)
+			foreach (Process process in Process.GetProcessesByName("php-cgi_Pack"))
 			{
 				try
 				{
@@ -926,9 +914,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName2 = Process.GetProcessesByName("vmware-authd");
-			Process[] array2 = processesByName2;
-			foreach (Process process2 in array2)
+			foreach (Process process2 in Process.GetProcessesByName("vmware-authd"))
 			{
 				try
 				{
@@ -941,9 +927,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex2.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName3 = Process.GetProcessesByName("phpwnmp");
-			Process[] array3 = processesByName3;
-			foreach (Process process3 in array3)
+			foreach (Process process3 in Process.GetProcessesByName("phpwnmp"))
 			{
 				try
 				{
@@ -956,9 +940,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex3.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName4 = Process.GetProcessesByName("phpwnmp_uninstall");
-			Process[] array4 = processesByName4;
-			foreach (Process process4 in array4)
+			foreach (Process process4 in Process.GetProcessesByName("phpwnmp_uninstall"))
 			{
 				try
 				{
@@ -971,9 +953,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex4.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName5 = Process.GetProcessesByName("phpwnpService");
-			Process[] array5 = processesByName5;
-			foreach (Process process5 in array5)
+			foreach (Process process5 in Process.GetProcessesByName("phpwnpService"))
 			{
 				try
 				{
@@ -986,9 +966,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex5.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName6 = Process.GetProcessesByName("cydero_log");
-			Process[] array6 = processesByName6;
-			foreach (Process process6 in array6)
+			foreach (Process process6 in Process.GetProcessesByName("cydero_log"))
 			{
 				try
 				{
@@ -1001,9 +979,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex6.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName7 = Process.GetProcessesByName("cydero_asp");
-			Process[] array7 = processesByName7;
-			foreach (Process process7 in array7)
+			foreach (Process process7 in Process.GetProcessesByName("cydero_asp"))
 			{
 				try
 				{
@@ -1016,9 +992,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex7.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName8 = Process.GetProcessesByName("cydero_asp_net");
-			Process[] array8 = processesByName8;
-			foreach (Process process8 in array8)
+			foreach (Process process8 in Process.GetProcessesByName("cydero_asp_net"))
 			{
 				try
 				{
@@ -1031,9 +1005,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex8.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName9 = Process.GetProcessesByName("cydero_asp_net2");
-			Process[] array9 = processesByName9;
-			foreach (Process process9 in array9)
+			foreach (Process process9 in Process.GetProcessesByName("cydero_asp_net2"))
 			{
 				try
 				{
@@ -1046,9 +1018,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex9.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName10 = Process.GetProcessesByName("cydero_asp_net4");
-			Process[] array10 = processesByName10;
-			foreach (Process process10 in array10)
+			foreach (Process process10 in Process.GetProcessesByName("cydero_asp_net4"))
 			{
 				try
 				{
@@ -1061,9 +1031,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex10.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName11 = Process.GetProcessesByName("mysqld");
-			Process[] array11 = processesByName11;
-			foreach (Process process11 in array11)
+			foreach (Process process11 in Process.GetProcessesByName("mysqld"))
 			{
 				try
 				{
@@ -1076,9 +1044,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex11.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName12 = Process.GetProcessesByName("srvany");
-			Process[] array12 = processesByName12;
-			foreach (Process process12 in array12)
+			foreach (Process process12 in Process.GetProcessesByName("srvany"))
 			{
 				try
 				{
@@ -1091,9 +1057,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex12.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName13 = Process.GetProcessesByName("php-cgi");
-			Process[] array13 = processesByName13;
-			foreach (Process process13 in array13)
+			foreach (Process process13 in Process.GetProcessesByName("php-cgi"))
 			{
 				try
 				{
@@ -1106,9 +1070,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex13.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName14 = Process.GetProcessesByName("rotatelogs");
-			Process[] array14 = processesByName14;
-			foreach (Process process14 in array14)
+			foreach (Process process14 in Process.GetProcessesByName("rotatelogs"))
 			{
 				try
 				{
@@ -1121,9 +1083,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex14.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName15 = Process.GetProcessesByName("nginx");
-			Process[] array15 = processesByName15;
-			foreach (Process process15 in array15)
+			foreach (Process process15 in Process.GetProcessesByName("nginx"))
 			{
 				try
 				{
@@ -1136,9 +1096,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex15.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName16 = Process.GetProcessesByName("httpd");
-			Process[] array16 = processesByName16;
-			foreach (Process process16 in array16)
+			foreach (Process process16 in Process.GetProcessesByName("httpd"))
 			{
 				try
 				{
@@ -1174,10 +1132,8 @@ namespace CalriNo
 						// odd port.
 						if (Regex.IsMatch(input, "^\\s*listen\\s*"))
 						{
-							string input2 = Regex.Replace(input, "[^0-9]+", "");
-							string value = input2;
-							string value2 = value;
-							Process.Start("http://localhost:" + value2 + "/");
+							string port = Regex.Replace(input, "[^0-9]+", "");
+							Process.Start("http://localhost:" + port + "/");
 						}
 					}
 				}
@@ -1189,10 +1145,8 @@ namespace CalriNo
 					{
 						if (Regex.IsMatch(input3, "^\\s*listen\\s*"))
 						{
-							string input4 = Regex.Replace(input3, "[^0-9]+", "");
-							string value3 = input4;
-							string value4 = value3;
-							Process.Start("http://localhost:" + value4 + "/");
+							string port = Regex.Replace(input3, "[^0-9]+", "");
+							Process.Start("http://localhost:" + port + "/");
 						}
 					}
 				}
@@ -1205,10 +1159,8 @@ namespace CalriNo
 				{
 					if (Regex.IsMatch(input5, "^\\s*Listen\\s*\\d+$"))
 					{
-						string input6 = Regex.Replace(input5, "[^0-9]+", "");
-						string value5 = input6;
-						string value6 = value5;
-						Process.Start("http://localhost:" + value6 + "/");
+						string port = Regex.Replace(input5, "[^0-9]+", "");
+						Process.Start("http://localhost:" + port + "/");
 					}
 				}
 			}
@@ -1258,9 +1210,7 @@ namespace CalriNo
 
 		private void AutoRepairMenuItem_Click(object sender, EventArgs e)
 		{
-			Process[] processesByName = Process.GetProcessesByName("vmware-authd");
-			Process[] array = processesByName;
-			foreach (Process process in array)
+			foreach (Process process in Process.GetProcessesByName("vmware-authd"))
 			{
 				try
 				{
@@ -1273,9 +1223,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName2 = Process.GetProcessesByName("phpwnmp");
-			Process[] array2 = processesByName2;
-			foreach (Process process2 in array2)
+			foreach (Process process2 in Process.GetProcessesByName("phpwnmp"))
 			{
 				try
 				{
@@ -1288,9 +1236,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex2.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName3 = Process.GetProcessesByName("phpwnmp_uninstall");
-			Process[] array3 = processesByName3;
-			foreach (Process process3 in array3)
+			foreach (Process process3 in Process.GetProcessesByName("phpwnmp_uninstall"))
 			{
 				try
 				{
@@ -1303,9 +1249,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex3.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName4 = Process.GetProcessesByName("phpwnpService");
-			Process[] array4 = processesByName4;
-			foreach (Process process4 in array4)
+			foreach (Process process4 in Process.GetProcessesByName("phpwnpService"))
 			{
 				try
 				{
@@ -1318,9 +1262,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex4.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName5 = Process.GetProcessesByName("cydero_log");
-			Process[] array5 = processesByName5;
-			foreach (Process process5 in array5)
+			foreach (Process process5 in Process.GetProcessesByName("cydero_log"))
 			{
 				try
 				{
@@ -1333,9 +1275,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex5.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName6 = Process.GetProcessesByName("cydero_asp");
-			Process[] array6 = processesByName6;
-			foreach (Process process6 in array6)
+			foreach (Process process6 in Process.GetProcessesByName("cydero_asp"))
 			{
 				try
 				{
@@ -1348,9 +1288,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex6.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName7 = Process.GetProcessesByName("cydero_asp_net");
-			Process[] array7 = processesByName7;
-			foreach (Process process7 in array7)
+			foreach (Process process7 in Process.GetProcessesByName("cydero_asp_net"))
 			{
 				try
 				{
@@ -1363,9 +1301,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex7.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName8 = Process.GetProcessesByName("cydero_asp_net2");
-			Process[] array8 = processesByName8;
-			foreach (Process process8 in array8)
+			foreach (Process process8 in Process.GetProcessesByName("cydero_asp_net2"))
 			{
 				try
 				{
@@ -1378,9 +1314,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex8.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName9 = Process.GetProcessesByName("cydero_asp_net4");
-			Process[] array9 = processesByName9;
-			foreach (Process process9 in array9)
+			foreach (Process process9 in Process.GetProcessesByName("cydero_asp_net4"))
 			{
 				try
 				{
@@ -1393,9 +1327,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex9.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName10 = Process.GetProcessesByName("mysqld");
-			Process[] array10 = processesByName10;
-			foreach (Process process10 in array10)
+			foreach (Process process10 in Process.GetProcessesByName("mysqld"))
 			{
 				try
 				{
@@ -1408,9 +1340,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex10.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName11 = Process.GetProcessesByName("srvany");
-			Process[] array11 = processesByName11;
-			foreach (Process process11 in array11)
+			foreach (Process process11 in Process.GetProcessesByName("srvany"))
 			{
 				try
 				{
@@ -1423,9 +1353,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex11.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName12 = Process.GetProcessesByName("php-cgi");
-			Process[] array12 = processesByName12;
-			foreach (Process process12 in array12)
+			foreach (Process process12 in Process.GetProcessesByName("php-cgi"))
 			{
 				try
 				{
@@ -1438,9 +1366,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex12.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName13 = Process.GetProcessesByName("rotatelogs");
-			Process[] array13 = processesByName13;
-			foreach (Process process13 in array13)
+			foreach (Process process13 in Process.GetProcessesByName("rotatelogs"))
 			{
 				try
 				{
@@ -1453,9 +1379,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex13.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName14 = Process.GetProcessesByName("nginx");
-			Process[] array14 = processesByName14;
-			foreach (Process process14 in array14)
+			foreach (Process process14 in Process.GetProcessesByName("nginx"))
 			{
 				try
 				{
@@ -1468,9 +1392,7 @@ namespace CalriNo
 					EventLog.WriteEntry("AlchemySearch:KillProcess", ex14.Message, EventLogEntryType.Error);
 				}
 			}
-			Process[] processesByName15 = Process.GetProcessesByName("httpd");
-			Process[] array15 = processesByName15;
-			foreach (Process process15 in array15)
+			foreach (Process process15 in Process.GetProcessesByName("httpd"))
 			{
 				try
 				{

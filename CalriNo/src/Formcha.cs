@@ -87,9 +87,7 @@ namespace CalriNo
 			dataGridView1.AllowUserToAddRows = false;
 			// The table gets one column per PortInfo property, then ProcessName and FileName.
 			// BuildPortTable writes into these by name, so each name it uses must exist here.
-			PropertyInfo[] properties = typeof(PortInfo).GetProperties();
-			PropertyInfo[] array = properties;
-			foreach (PropertyInfo property in array)
+			foreach (PropertyInfo property in typeof(PortInfo).GetProperties())
 			{
 				portTable.Columns.Add(property.Name);
 			}
@@ -355,9 +353,7 @@ namespace CalriNo
 		{
 			// Each process is killed in its own try. A failure on one is logged and the loop goes
 			// on with the rest.
-			Process[] processesByName = Process.GetProcessesByName(name);
-			Process[] array = processesByName;
-			foreach (Process process in array)
+			foreach (Process process in Process.GetProcessesByName(name))
 			{
 				try
 				{

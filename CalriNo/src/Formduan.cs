@@ -298,10 +298,8 @@ namespace CalriNo
                             // Every non-digit character is stripped, so "listen 80
                             // default_server;" gives "80". Any other digits on the line are run
                             // together with the port.
-                            var name = System.Text.RegularExpressions.Regex.Replace(line, @"[^0-9]+", "");
-                            var seePrice = name;
-                            var str1 = seePrice;
-                            this.textBox3.Text = str1;
+                            var digits = System.Text.RegularExpressions.Regex.Replace(line, @"[^0-9]+", "");
+                            this.textBox3.Text = digits;
                         }
                     }
                     foreach (var line in System.IO.File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll", System.Text.Encoding.Default))
@@ -310,12 +308,9 @@ namespace CalriNo
                         // address, which is the layout button1_Click writes.
                         if (System.Text.RegularExpressions.Regex.IsMatch(line, @"^\s*fastcgi_pass   127.0.0.1:"))
                         {
-                            var name = System.Text.RegularExpressions.Regex.Replace(line, @"[^0-9]+", "");
-                            var seePrice = name;
-                            var str1 = seePrice.Substring(6);
+                            var digits = System.Text.RegularExpressions.Regex.Replace(line, @"[^0-9]+", "");
 
-
-                            this.textBox1.Text = str1;
+                            this.textBox1.Text = digits.Substring(6);
                         }
                     }
                 }
@@ -325,21 +320,16 @@ namespace CalriNo
                     {
                         if (System.Text.RegularExpressions.Regex.IsMatch(line, @"^\s*listen\s*"))
                         {
-                            var name = System.Text.RegularExpressions.Regex.Replace(line, @"[^0-9]+", "");
-                            var seePrice = name;
-                            var str1 = seePrice;
-                            this.textBox3.Text = str1;
+                            var digits = System.Text.RegularExpressions.Regex.Replace(line, @"[^0-9]+", "");
+                            this.textBox3.Text = digits;
                         }
                     }
                     foreach (var line in System.IO.File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\DefaultWebsite_php.conf", System.Text.Encoding.Default))
                     {
                         if (System.Text.RegularExpressions.Regex.IsMatch(line, @"^\s*fastcgi_pass   127.0.0.1:"))
                         {
-                            var name = System.Text.RegularExpressions.Regex.Replace(line, @"[^0-9]+", "");
-                            var seePrice = name;
-                            var str1 = seePrice.Substring(6);
-
-                            this.textBox1.Text = str1;
+                            var digits = System.Text.RegularExpressions.Regex.Replace(line, @"[^0-9]+", "");
+                            this.textBox1.Text = digits.Substring(6);
                         }
                     }
                 }
@@ -357,10 +347,8 @@ namespace CalriNo
                     // <port>" line is read. A Listen line that carries an address is ignored.
                     if (System.Text.RegularExpressions.Regex.IsMatch(line, @"^\s*Listen\s*\d+$"))
                     {
-                        var name = System.Text.RegularExpressions.Regex.Replace(line, @"[^0-9]+", "");
-                        var seePrice = name;
-                        var str1 = seePrice;
-                        this.textBox3.Text = str1;
+                        var digits = System.Text.RegularExpressions.Regex.Replace(line, @"[^0-9]+", "");
+                        this.textBox3.Text = digits;
                     }
                 }
 

@@ -177,9 +177,7 @@ namespace CalriNo
                         if (Regex.IsMatch(line, "^\\s*fastcgi_pass   127.0.0.1:"))
                         {
                             string digits = Regex.Replace(line, "[^0-9]+", "");
-                            string digitsCopy = digits;
-                            string portDigits = digitsCopy;
-                            fastCgiPort = portDigits.Substring(6);
+                            fastCgiPort = digits.Substring(6);
                         }
                     string[] configReload = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", System.Text.Encoding.Default);
                     // Both the PHP and the Nginx helpers get the same port that Nginx forwards to,
@@ -213,9 +211,7 @@ namespace CalriNo
                                     // All digits on the listen line are joined, so "listen 80;"
                                     // gives 80. Each matching listen line opens its own browser
                                     // tab.
-                                    string digits = Regex.Replace(line, "[^0-9]+", "");
-                                    string digitsCopy = digits;
-                                    string listenPort = digitsCopy;
+                                    string listenPort = Regex.Replace(line, "[^0-9]+", "");
                                     Process.Start("http://localhost:" + listenPort + "/");
                                 }
                         }
@@ -231,9 +227,7 @@ namespace CalriNo
                         if (Regex.IsMatch(line, "^\\s*fastcgi_pass   127.0.0.1:"))
                         {
                             string digits = Regex.Replace(line, "[^0-9]+", "");
-                            string digitsCopy = digits;
-                            string portDigits = digitsCopy;
-                            fastCgiPort = portDigits.Substring(6);
+                            fastCgiPort = digits.Substring(6);
                         }
                     string[] configReload = File.ReadAllLines(baseDir + "CYDERO_lib\\system\\phpsys_cydero.config", System.Text.Encoding.Default);
                     string startCommand = "\"" + baseDir + "CYDERO_lib\\system\\nginx_Pack.exe\" \"" + baseDir + "CYDERO_lib\\system\\php-cgi_Pack.exe\" \"" + baseDir + "CYDERO_lib\\" + systemConfig[1] + "\\php-cgi.exe -c " + baseDir + "CYDERO_lib\\" + systemConfig[1] + "\\php.ini\" -n 2 -i 127.0.0.1 -p " + fastCgiPort;
@@ -260,9 +254,7 @@ namespace CalriNo
                             foreach (string line in File.ReadAllLines(listenConfPath, System.Text.Encoding.Default))
                                 if (Regex.IsMatch(line, "^\\s*listen\\s*"))
                                 {
-                                    string digits = Regex.Replace(line, "[^0-9]+", "");
-                                    string digitsCopy = digits;
-                                    string listenPort = digitsCopy;
+                                    string listenPort = Regex.Replace(line, "[^0-9]+", "");
                                     Process.Start("http://localhost:" + listenPort + "/");
                                 }
                         }
@@ -280,12 +272,10 @@ namespace CalriNo
                     // on, so every launch rebuilds them from scratch.
                     string templatePath = baseDir + "CYDERO_lib\\system\\Record.dll";
                     string httpdCopyPath = baseDir + "CYDERO_lib\\Apache\\bin\\apr_crypto_openssl1-12.dll";
-                    bool overwriteHttpd = true;
-                    File.Copy(templatePath, httpdCopyPath, overwriteHttpd);
+                    File.Copy(templatePath, httpdCopyPath, overwrite: true);
                     string templatePath2 = baseDir + "CYDERO_lib\\system\\Record.dll";
                     string siteCopyPath = baseDir + "CYDERO_lib\\Apache\\bin\\apr_crypto_openssl1-12a.dll";
-                    bool overwriteSite = true;
-                    File.Copy(templatePath2, siteCopyPath, overwriteSite);
+                    File.Copy(templatePath2, siteCopyPath, overwrite: true);
                     string[] httpdLines = File.ReadAllLines(baseDir + "CYDERO_lib\\Apache\\conf\\httpd.conf", System.Text.Encoding.Default);
                     string[] httpdCopyLines = File.ReadAllLines(baseDir + "CYDERO_lib\\Apache\\bin\\apr_crypto_openssl1-12.dll", System.Text.Encoding.UTF8);
                     // Template line 164 (zero-based) is replaced by the first 24 lines of
@@ -377,9 +367,7 @@ namespace CalriNo
                             foreach (string line in File.ReadAllLines(listenConfPath, System.Text.Encoding.Default))
                                 if (Regex.IsMatch(line, "^\\s*Listen\\s*\\d+$"))
                                 {
-                                    string digits = Regex.Replace(line, "[^0-9]+", "");
-                                    string digitsCopy = digits;
-                                    string listenPort = digitsCopy;
+                                    string listenPort = Regex.Replace(line, "[^0-9]+", "");
                                     Process.Start("http://localhost:" + listenPort + "/");
                                 }
                         }
@@ -413,9 +401,7 @@ namespace CalriNo
                             foreach (string line in File.ReadAllLines(listenConfPath, System.Text.Encoding.Default))
                                 if (Regex.IsMatch(line, "^\\s*Listen\\s*\\d+$"))
                                 {
-                                    string digits = Regex.Replace(line, "[^0-9]+", "");
-                                    string digitsCopy = digits;
-                                    string listenPort = digitsCopy;
+                                    string listenPort = Regex.Replace(line, "[^0-9]+", "");
                                     Process.Start("http://localhost:" + listenPort + "/");
                                 }
                         }
@@ -444,21 +430,18 @@ namespace CalriNo
                     foreach (string line in File.ReadAllLines(listenIniPath, System.Text.Encoding.Default))
                         if (Regex.IsMatch(line, "^\\s*Listen\\s*\\d+$"))
                         {
-                            string digits = Regex.Replace(line, "[^0-9]+", "");
-                            string digitsCopy = digits;
-                            listenPort = digitsCopy;
+                            listenPort = Regex.Replace(line, "[^0-9]+", "");
                         }
-                    string sitePort = listenPort;
                     IPGlobalProperties ipProperties = IPGlobalProperties.GetIPGlobalProperties();
                     IPEndPoint[] listeners = ipProperties.GetActiveTcpListeners();
                     // Counts active TCP listeners on that port. Any hit is taken to be the reason
                     // Apache failed to start.
-                    int usedCount = listeners.Count(listener => listener.Port.ToString() == sitePort);
+                    int usedCount = listeners.Count(listener => listener.Port.ToString() == listenPort);
                     if (usedCount > 0)
                     {
                         // Yes opens the help page and No closes at once. Both answers end with the
                         // form closed.
-                        if (MessageBox.Show("很遗憾，您的网站端口：" + sitePort + "已经被占用，请修改为其他端口！\n你也可以选择解除此端口的占用，是否打开\"解除端口占用教程\"？", "Lccee提示", MessageBoxButtons.YesNo) == DialogResult.Yes) Process.Start("http://www.privolia.com/content-97.html");
+                        if (MessageBox.Show("很遗憾，您的网站端口：" + listenPort + "已经被占用，请修改为其他端口！\n你也可以选择解除此端口的占用，是否打开\"解除端口占用教程\"？", "Lccee提示", MessageBoxButtons.YesNo) == DialogResult.Yes) Process.Start("http://www.privolia.com/content-97.html");
                         else
                         {
                             Close();

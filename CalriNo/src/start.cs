@@ -164,10 +164,8 @@ namespace CalriNo
                         {
                             if (Regex.IsMatch(line1a, @"^\s*fastcgi_pass   127.0.0.1:"))
                             {
-                                string aa = Regex.Replace(line1a, "[^0-9]+", "");
-                                string a = aa;
-                                string b = a;
-                                num = b.Substring(6);
+                                string digits = Regex.Replace(line1a, "[^0-9]+", "");
+                                num = digits.Substring(6);
                             }
                         }
                         string[] files1aa = File.ReadAllLines(spath + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
@@ -197,12 +195,8 @@ namespace CalriNo
                                 {
                                     // "listen 80;" becomes "80". Each matching listen line opens
                                     // one browser tab.
-                                    string aa = Regex.Replace(line1, "[^0-9]+", "");
-                                    string a = aa;
-                                    string b = a;
-                                    {
-                                        Process.Start("http://localhost:" + b + @"/");
-                                    }
+                                    string port = Regex.Replace(line1, "[^0-9]+", "");
+                                    Process.Start("http://localhost:" + port + @"/");
                                 }
                             }
                         }
@@ -220,12 +214,10 @@ namespace CalriNo
                     {
                         if (Regex.IsMatch(line1a, @"^\s*fastcgi_pass   127.0.0.1:"))
                         {
-                            string aa = Regex.Replace(line1a, "[^0-9]+", "");
-                            string a = aa;
-                            string b = a;
+                            string digits = Regex.Replace(line1a, "[^0-9]+", "");
                             // Same digit extraction as above: the six IP digits are dropped and
                             // the port is kept, with 9008 as the default.
-                            num = b.Substring(6);
+                            num = digits.Substring(6);
                         }
                     }
                     string[] files1aa = File.ReadAllLines(spath + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
@@ -249,12 +241,8 @@ namespace CalriNo
                         {
                             if (Regex.IsMatch(line1, @"^\s*listen\s*"))
                             {
-                                string aa = Regex.Replace(line1, "[^0-9]+", "");
-                                string a = aa;
-                                string b = a;
-                                {
-                                    Process.Start("http://localhost:" + b + @"/");
-                                }
+                                string port = Regex.Replace(line1, "[^0-9]+", "");
+                                Process.Start("http://localhost:" + port + @"/");
                             }
                         }
                     }
@@ -271,14 +259,12 @@ namespace CalriNo
                 {
                     string file1aa = AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\Record.dll";
                     string file2aa = AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12.dll";
-                    bool cover1 = true;
                     // Record.dll is the template for both generated Apache files. Both are
                     // overwritten on every run, so earlier edits never pile up.
-                    File.Copy(file1aa, file2aa, cover1);
+                    File.Copy(file1aa, file2aa, overwrite: true);
                     string file1bb = AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\Record.dll";
                     string file2bb = AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12a.dll";
-                    bool coverb1 = true;
-                    File.Copy(file1bb, file2bb, coverb1);
+                    File.Copy(file1bb, file2bb, overwrite: true);
 
                     string[] word1a = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\conf\cydero.com\cydero.com-privolia.com-5.6.conf", Encoding.Default);
                     string[] word2a = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12.dll", Encoding.UTF8);
@@ -400,29 +386,25 @@ namespace CalriNo
                     if (!running)
                     {
                         string file1a = AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\conf\extra\PHP_Pack.ini";
-                        string num = "";
+                        string sitePort = "";
                         foreach (string line1a in File.ReadAllLines(file1a, Encoding.Default))
                         {
                             if (Regex.IsMatch(line1a, @"^\s*Listen\s*\d+$"))
                             {
-                                string aa = Regex.Replace(line1a, "[^0-9]+", "");
-                                string a = aa;
-                                string b = a;
-                                num = b;
+                                sitePort = Regex.Replace(line1a, "[^0-9]+", "");
                             }
                         }
-                        string _Port11 = num;
                         IPGlobalProperties ipGlobalProperties = IPGlobalProperties.GetIPGlobalProperties();
                         IPEndPoint[] ipEndPoints = ipGlobalProperties.GetActiveTcpListeners();
                         // Any active TCP listener on the site port counts as a conflict. If this
                         // service were running it would have been found above, so a listener here
                         // is another program.
-                        int count = ipEndPoints.Count(o => o.Port.ToString() == _Port11);
+                        int count = ipEndPoints.Count(o => o.Port.ToString() == sitePort);
                         if (count > 0)
                         {
                             // Any answer other than No opens the help page. Both answers close the
                             // form and end this method early.
-                            if (MessageBox.Show("很遗憾，您的网站端口：" + _Port11 + "已经被占用，请修改为其他端口！\n你也可以选择解除此端口的占用，是否打开\u0022解除端口占用教程\u0022？", "Lccee提示", MessageBoxButtons.YesNo) != DialogResult.No)
+                            if (MessageBox.Show("很遗憾，您的网站端口：" + sitePort + "已经被占用，请修改为其他端口！\n你也可以选择解除此端口的占用，是否打开\u0022解除端口占用教程\u0022？", "Lccee提示", MessageBoxButtons.YesNo) != DialogResult.No)
                             {
                                 System.Diagnostics.Process.Start("http://www.privolia.example/content-97.html");
                                 Close();
@@ -441,9 +423,7 @@ namespace CalriNo
                     {
                         if (Regex.IsMatch(line1a, @"^\s*Listen\s*\d+$"))
                         {
-                            string aa = Regex.Replace(line1a, "[^0-9]+", "");
-                            string a = aa;
-                            string b = a;
+                            string port = Regex.Replace(line1a, "[^0-9]+", "");
                         }
                     }
                 }

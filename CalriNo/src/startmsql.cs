@@ -89,9 +89,7 @@ namespace CalriNo
 
                         // Keeps only the digits, e.g. "port = 3306" gives "3306".
                         string strMysql = Regex.Replace(file, "[^0-9]+", "");
-
-                        string strSMysql = strMysql;
-                        Port11 = strSMysql;
+                        Port11 = strMysql;
                     }
                 }
              
