@@ -10,7 +10,6 @@ namespace CalriNo
 	using System.Net;
 	using System.Net.NetworkInformation;
 	using System.Reflection;
-	using System.Runtime.CompilerServices;
 	using System.Threading;
 	using System.Windows.Forms;
 	using PortTools;
@@ -69,7 +68,6 @@ namespace CalriNo
 
 		private DataGridViewTextBoxColumn colState;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Formcha()
 		{
 			portList = new List<PortInfo>();
@@ -78,7 +76,6 @@ namespace CalriNo
 			InitializeComponent();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Formcha_Load(object sender, EventArgs e)
 		{
 			// Grid columns are declared by hand with DataPropertyName values, so auto-generation
@@ -95,7 +92,6 @@ namespace CalriNo
 			portTable.Columns.Add("FileName");
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private DataTable BuildPortTable()
 		{
 			// The same DataTable is reused, so old rows are cleared before every reload.
@@ -127,7 +123,6 @@ namespace CalriNo
 			return portTable;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void dataGridView1_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
 		{
 			if (e.Button == MouseButtons.Right && e.RowIndex >= 0 && e.ColumnIndex >= 0)
@@ -136,7 +131,6 @@ namespace CalriNo
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void killProcessMenuItem_Click(object sender, EventArgs e)
 		{
 			try
@@ -159,7 +153,6 @@ namespace CalriNo
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void dataGridView1_CellToolTipTextNeeded(object sender, DataGridViewCellToolTipTextNeededEventArgs e)
 		{
 			try
@@ -175,7 +168,6 @@ namespace CalriNo
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void dataGridView1_SelectionChanged(object sender, EventArgs e)
 		{
 			try
@@ -191,7 +183,6 @@ namespace CalriNo
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void checkPortButton_Click(object sender, EventArgs e)
 		{
 			// The grey hint text counts as empty input.
@@ -233,7 +224,6 @@ namespace CalriNo
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void showListButton_Click(object sender, EventArgs e)
 		{
 			try
@@ -258,7 +248,6 @@ namespace CalriNo
 			dataGridView1.Location = new Point(8, 100);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void hideListButton_Click(object sender, EventArgs e)
 		{
 			Width = 653;
@@ -273,7 +262,6 @@ namespace CalriNo
 			dataGridView1.Location = new Point(8, 518);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void portTextBox_Click(object sender, EventArgs e)
 		{
 			// The first click clears the hint text and switches to normal text colour.
@@ -284,20 +272,17 @@ namespace CalriNo
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void contactMenuItem_Click(object sender, EventArgs e)
 		{
 			Process.Start("http://www.vendor-site.example");
 			Process.Start("http://user.profile.example/");
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void refreshMenuItem_Click(object sender, EventArgs e)
 		{
 			showListButton_Click(null, null);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void forceKillMenuItem_Click(object sender, EventArgs e)
 		{
 			string value = dataGridView1.CurrentRow?.Cells["C_FileName"].Value.ToString();
@@ -333,7 +318,6 @@ namespace CalriNo
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void openLocationMenuItem_Click(object sender, EventArgs e)
 		{
 			string value = dataGridView1.CurrentRow?.Cells["C_FileName"].Value.ToString();
@@ -348,7 +332,6 @@ namespace CalriNo
 			Process.Start("explorer.exe", arguments);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void stopNamedProcess(string name)
 		{
 			// Each process is killed in its own try. A failure on one is logged and the loop goes
@@ -368,7 +351,6 @@ namespace CalriNo
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && components != null)
@@ -378,7 +360,6 @@ namespace CalriNo
 			base.Dispose(disposing);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InitializeComponent()
 		{
 			components = new Container();
