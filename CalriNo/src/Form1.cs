@@ -494,19 +494,19 @@ namespace CalriNo
 					ex16.ToString();
 				}
 			}
-			string environmentVariable = Environment.SystemDirectory;
-			string environmentVariable2 = Environment.GetEnvironmentVariable("Path", EnvironmentVariableTarget.Machine);
+			string systemDirectory = Environment.SystemDirectory;
+			string machinePath = Environment.GetEnvironmentVariable("Path", EnvironmentVariableTarget.Machine);
 			// This checks only that the system directory appears in the machine Path. Writing a
 			// machine-level variable needs administrator rights, and a restart is asked for
 			// because this process still has the old environment.
-			if (!(environmentVariable2 ?? environmentVariable).Contains(environmentVariable))
+			if (!(machinePath ?? systemDirectory).Contains(systemDirectory))
 			{
 				if (MessageBox.Show("严重错误,当前电脑系统的环境变量及相关组件异常,\n是否立刻开启“cydero自动修复功能”进行修复？", "Lccee提示", MessageBoxButtons.YesNo) == DialogResult.No)
 				{
 					Close();
 					return;
 				}
-				Environment.SetEnvironmentVariable("Path", environmentVariable2 + ";" + environmentVariable, EnvironmentVariableTarget.Machine);
+				Environment.SetEnvironmentVariable("Path", machinePath + ";" + systemDirectory, EnvironmentVariableTarget.Machine);
 				MessageBox.Show("修复成功，请重新启动程序！", "Lccee提示");
 				Close();
 				return;

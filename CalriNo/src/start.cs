@@ -1,4 +1,3 @@
-using CalriNo;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -29,7 +28,7 @@ namespace CalriNo
         }
         public void xiancheng()
         {
-            #region IIS
+            #region Nginx
             string[] filelook = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
             if (filelook[0] == "Nginx-PHPWNMP")
             {
@@ -438,7 +437,7 @@ namespace CalriNo
         /// rewritten and processes start. Being a background thread, it does not keep the process
         /// alive on exit.
         /// </summary>
-        private void Form3_Load(object o, EventArgs ak)
+        private void start_Load(object o, EventArgs ak)
         {
             Thread t = new Thread(xiancheng);
             t.IsBackground = true;
@@ -508,7 +507,7 @@ namespace CalriNo
             this.Text = "识别进度";
             this.TopMost = true;
             this.TransparencyKey = Color.White;
-            this.Load += new EventHandler(this.Form3_Load);
+            this.Load += new EventHandler(this.start_Load);
             ((ISupportInitialize)(this.pictureBox1)).EndInit();
             this.ResumeLayout(false);
         }

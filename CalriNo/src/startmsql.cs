@@ -34,7 +34,7 @@ namespace CalriNo
             // concatenation.
             string ServerdirectoryPath = AppDomain.CurrentDomain.BaseDirectory;//服务器根目录
             //绝对路径
-            string[] apche_Path = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
+            string[] serverConfig = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
             Process process = new Process();
             process.StartInfo.FileName = "cmd.exe";
             process.StartInfo.UseShellExecute = false;
@@ -49,7 +49,7 @@ namespace CalriNo
             process.StandardInput.WriteLine("sc delete .CalriNo_mysql");
             // Config line index 2 is the MySQL folder under CYDERO_lib; a config with fewer
             // than three lines throws.
-            process.StandardInput.WriteLine("\"" + ServerdirectoryPath + "CYDERO_lib\\" + apche_Path[2] + "\\bin\\mysqld\" --install .CalriNo_mysql");
+            process.StandardInput.WriteLine("\"" + ServerdirectoryPath + "CYDERO_lib\\" + serverConfig[2] + "\\bin\\mysqld\" --install .CalriNo_mysql");
             process.StandardInput.WriteLine("net start .CalriNo_mysql");
 
             // EXIT ends cmd so ReadToEnd can return; without it this thread would block forever.
@@ -58,7 +58,7 @@ namespace CalriNo
             process.Dispose();
 
             ServiceController[] services = ServiceController.GetServices();
-            bool apache = false;
+            bool running = false;
             for (int i = 0; i < services.Length; i++)
             {
               
@@ -66,30 +66,29 @@ namespace CalriNo
                 // port check.
                 if (services[i].DisplayName.ToUpper().Equals(".CalriNo_mysql".ToUpper()) && services[i].Status == ServiceControllerStatus.Running)
                 {                    
-                    apache = true;
+                    running = true;
                     break;
                 }
             }
-            if (!apache)
+            if (!running)
             {
              
-                string Port11 = "";//数据库端口
+                string mysqlPort = "";//数据库端口
              
                 //配置端口
-                string[] apche_Path_file = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
-                string mysql_path = ServerdirectoryPath + "CYDERO_lib\\" + apche_Path_file[2] + "\\my.ini";
+                string[] serverConfigLines = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
+                string mysql_path = ServerdirectoryPath + "CYDERO_lib\\" + serverConfigLines[2] + "\\my.ini";
                
                 // The last line matching wins; any spaces or tabs may stand around "=".
-                // If nothing matches, Port11 stays empty and no listener is counted below.
-                foreach (string file in File.ReadAllLines(mysql_path, Encoding.Default))
+                // If nothing matches, mysqlPort stays empty and no listener is counted below.
+                foreach (string line in File.ReadAllLines(mysql_path, Encoding.Default))
                 {
                     //mysql            
-                    if (Regex.IsMatch(file, @"^\s*port\s*=\s*\d+$"))
+                    if (Regex.IsMatch(line, @"^\s*port\s*=\s*\d+$"))
                     {
 
                         // Keeps only the digits, e.g. "port = 3306" gives "3306".
-                        string strMysql = Regex.Replace(file, "[^0-9]+", "");
-                        Port11 = strMysql;
+                        mysqlPort = Regex.Replace(line, "[^0-9]+", "");
                     }
                 }
              
@@ -97,12 +96,12 @@ namespace CalriNo
                 System.Net.IPEndPoint[] ipEndPoints = ipGlobalProperties.GetActiveTcpListeners();
 
                 // Counts active TCP listeners on this port on any local address.
-                int count = ipEndPoints.Count((System.Net.IPEndPoint o) => o.Port.ToString() == Port11);
+                int count = ipEndPoints.Count((System.Net.IPEndPoint o) => o.Port.ToString() == mysqlPort);
                 if (count > 0)
                 {
                     // No just closes; Yes opens the tutorial page in the default browser, then
                     // closes.
-                    if (MessageBox.Show("很遗憾，您的数据库端口：" + Port11 + "已经被占用，请修改为其他端口！\n你也可以选择解除此端口的占用，是否打开\"解除端口占用教程\"？", "Lccee提示", MessageBoxButtons.YesNo) == DialogResult.No)
+                    if (MessageBox.Show("很遗憾，您的数据库端口：" + mysqlPort + "已经被占用，请修改为其他端口！\n你也可以选择解除此端口的占用，是否打开\"解除端口占用教程\"？", "Lccee提示", MessageBoxButtons.YesNo) == DialogResult.No)
                     {
                         this.Close();
                         return;
