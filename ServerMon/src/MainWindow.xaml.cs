@@ -176,7 +176,7 @@ namespace ServerMon
             try
             {                
                 webCheck();
-                socketStatu1();
+                socketCheck();
             }
             catch(Exception err)
             {
@@ -199,7 +199,7 @@ namespace ServerMon
             try
             {
                 webCheck();
-                socketStatu1();
+                socketCheck();
             }
             catch (Exception err)
             {
@@ -231,9 +231,9 @@ namespace ServerMon
             if (!result.Contains("W3C//DTD"))
             {               
                 info.setcolor("Red");
-                CInfo suggesion_info = new CInfo("建议:  这项错误说明服务器网页打开失败，请确保安装正确，并设置防火墙允许访问8068端口");
-                suggesion_info.setcolor("Blue");
-                DyncLines.Add(suggesion_info);
+                CInfo suggestion_info = new CInfo("建议:  这项错误说明服务器网页打开失败，请确保安装正确，并设置防火墙允许访问8068端口");
+                suggestion_info.setcolor("Blue");
+                DyncLines.Add(suggestion_info);
             }
             else
             {
@@ -243,7 +243,7 @@ namespace ServerMon
             
         }
 
-        private void socketStatu1()
+        private void socketCheck()
         {
             Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendTimeout, 1000);
@@ -316,7 +316,7 @@ namespace ServerMon
 
             System.Windows.Forms.ToolStripMenuItem hideMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             hideMenuItem.Text = "隐藏";
-            hideMenuItem.Click += new EventHandler(hideMenumItem_Click);
+            hideMenuItem.Click += new EventHandler(hideMenuItem_Click);
 
             System.Windows.Forms.ToolStripMenuItem showMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             showMenuItem.Text = "显示";
@@ -334,7 +334,7 @@ namespace ServerMon
             App.Current.Shutdown();
         }
 
-        private void hideMenumItem_Click(object sender, EventArgs e)
+        private void hideMenuItem_Click(object sender, EventArgs e)
         {
             this.Hide();
             this.WindowState = WindowState.Normal;
@@ -384,7 +384,7 @@ namespace ServerMon
             DyncLines.Add(new CInfo("-------------------------------------------------"));
             DyncLines.Add(new CInfo(System.DateTime.Now.ToString()));
             webCheck();
-            socketStatu1();
+            socketCheck();
             if(DyncLines.Count > 100)
             {
                 int dpcount = DyncLines.Count;
