@@ -155,7 +155,7 @@ namespace CloudEVCmd
                 wr.Timeout = 3000;
                 response = wr.GetResponse();
 
-                result = response == null ? false : true;
+                result = response != null;
             }
             catch
             {

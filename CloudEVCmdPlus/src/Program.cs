@@ -29,7 +29,7 @@ namespace CloudEVCmdPlus
             string customPort = "..\\port.txt";
             if (File.Exists(customPort))
             {
-                port = TextFileRead("..\\port.txt");
+                port = TextFileRead(customPort);
                 port = port.Replace("\r", "");
                 port = port.Replace("\n", "");
                 port = port.Trim();
@@ -38,7 +38,7 @@ namespace CloudEVCmdPlus
             DefaultIP = DefaultIP + ":" + port;
 
             int argCount = args.Length;
-            string ip = "";
+            string command = "";
             string url = "";
             string jsstr = "";
             switch (argCount)
@@ -47,18 +47,18 @@ namespace CloudEVCmdPlus
                     return;
 
                 case 1:  //one argument
-                    ip = args[0];
+                    command = args[0];
                     url = "http://" + DefaultIP + "/xb/php";   //xunbao new mode
                     break;
 
                 case 2:  //two argument
                     url = "http://" + DefaultIP + args[1];
-                    ip = args[0];
+                    command = args[0];
                     break;
                 
                 case 3:  //three argument
                     url = "http://" + DefaultIP + args[1];
-                    ip = args[0];
+                    command = args[0];
                     jsstr = args[2];
                     break;
 
@@ -93,7 +93,7 @@ namespace CloudEVCmdPlus
                 string password = Md5Hash("SALT_PLACEHOLDER" + id + "SALT_PLACEHOLDER");
                 
                 jsstr = jsstr.Replace("DFD5C8D02B06CA4785B96A51644C6DD9", password);
-                string msg = Request(jsstr, url + "/" + ip, "POST");
+                string msg = Request(jsstr, url + "/" + command, "POST");
                 System.Console.WriteLine(msg);
             }
             else
@@ -142,7 +142,7 @@ namespace CloudEVCmdPlus
                 WebRequest webReq = System.Net.WebRequest.Create(fileUrl);
                 webReq.Timeout = 3000;
                 webRes = webReq.GetResponse();
-                result = webRes == null ? false : true;
+                result = webRes != null;
             }
             catch
             {
