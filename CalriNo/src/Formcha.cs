@@ -200,20 +200,20 @@ namespace CalriNo
 				portTextBox.Text = "";
 				return;
 			}
-			float num = float.Parse(portTextBox.Text);
-			if (num < 0f || num > 65535f)
+			float port = float.Parse(portTextBox.Text);
+			if (port < 0f || port > 65535f)
 			{
 				MessageBox.Show("设置的数值超过范围，端口号的范围是0到65535，请重新输入！", "Lccee提示");
 				portTextBox.Text = "";
 				return;
 			}
 			string _Port = portTextBox.Text;
-			IPGlobalProperties iPGlobalProperties = IPGlobalProperties.GetIPGlobalProperties();
-			IPEndPoint[] activeTcpListeners = iPGlobalProperties.GetActiveTcpListeners();
+			IPGlobalProperties ipGlobalProperties = IPGlobalProperties.GetIPGlobalProperties();
+			IPEndPoint[] activeTcpListeners = ipGlobalProperties.GetActiveTcpListeners();
 			// Only TCP listeners are counted. A connected socket that is not listening does not
 			// mark the port as taken.
-			int num2 = activeTcpListeners.Count((IPEndPoint ep) => ep.Port == int.Parse(_Port));
-			if (num2 > 0)
+			int usedCount = activeTcpListeners.Count((IPEndPoint ep) => ep.Port == int.Parse(_Port));
+			if (usedCount > 0)
 			{
 				MessageBox.Show("很遗憾，您当前查询的\"" + _Port + "\"端口已被占用！\n您可以点击\"端口占用详情列表\"查看占用详情！", "Lccee提示");
 				portTextBox.Text = "";
@@ -285,25 +285,25 @@ namespace CalriNo
 
 		private void forceKillMenuItem_Click(object sender, EventArgs e)
 		{
-			string value = dataGridView1.CurrentRow?.Cells["C_FileName"].Value.ToString();
-			if (string.IsNullOrEmpty(value))
+			string fileName = dataGridView1.CurrentRow?.Cells["C_FileName"].Value.ToString();
+			if (string.IsNullOrEmpty(fileName))
 			{
 				return;
 			}
 			// These split the path into base name and extension after the last backslash. For
 			// example, C:\a\b.exe gives "b" and "exe". A path with no dot after the last backslash
 			// makes this Substring throw.
-			string text = value.Substring(value.LastIndexOf("\\") + 1, value.LastIndexOf(".") - value.LastIndexOf("\\") - 1);
-			string text2 = value.Substring(value.LastIndexOf(".") + 1, value.Length - value.LastIndexOf(".") - 1);
+			string baseName = fileName.Substring(fileName.LastIndexOf("\\") + 1, fileName.LastIndexOf(".") - fileName.LastIndexOf("\\") - 1);
+			string extension = fileName.Substring(fileName.LastIndexOf(".") + 1, fileName.Length - fileName.LastIndexOf(".") - 1);
 			// /im matches by image name, so every process with that name is ended, not just this
 			// PID. /t also ends their child processes.
-			string text3 = "/f /t /im \"" + text + "." + text2 + "\"";
-			DialogResult dialogResult = MessageBox.Show("确认要强制终止？" + text + "." + text2, "Lccee提示", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+			string arguments = "/f /t /im \"" + baseName + "." + extension + "\"";
+			DialogResult dialogResult = MessageBox.Show("确认要强制终止？" + baseName + "." + extension, "Lccee提示", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
 			if (dialogResult == DialogResult.OK)
 			{
 				Process process = new Process();
 				process.StartInfo.FileName = "taskkill.exe";
-				process.StartInfo.Arguments = text3;
+				process.StartInfo.Arguments = arguments;
 				process.StartInfo.UseShellExecute = false;
 				process.StartInfo.RedirectStandardOutput = true;
 				process.StartInfo.CreateNoWindow = true;
@@ -313,22 +313,22 @@ namespace CalriNo
 				process.StandardOutput.ReadToEnd();
 				process.WaitForExit();
 				process.Dispose();
-				MessageBox.Show("已终止进程文件" + text + "." + text2, "Lccee提示");
+				MessageBox.Show("已终止进程文件" + baseName + "." + extension, "Lccee提示");
 				showListButton_Click(null, null);
 			}
 		}
 
 		private void openLocationMenuItem_Click(object sender, EventArgs e)
 		{
-			string value = dataGridView1.CurrentRow?.Cells["C_FileName"].Value.ToString();
-			if (string.IsNullOrEmpty(value))
+			string fileName = dataGridView1.CurrentRow?.Cells["C_FileName"].Value.ToString();
+			if (string.IsNullOrEmpty(fileName))
 			{
 				return;
 			}
 			// Everything before the last backslash is the containing folder. It is quoted so that
 			// paths with spaces reach explorer as one argument.
-			string text = value.Substring(0, value.LastIndexOf("\\"));
-			string arguments = "\"" + text + "\"";
+			string folder = fileName.Substring(0, fileName.LastIndexOf("\\"));
+			string arguments = "\"" + folder + "\"";
 			Process.Start("explorer.exe", arguments);
 		}
 

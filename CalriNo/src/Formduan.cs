@@ -33,9 +33,9 @@ namespace CalriNo
                 textBox3.Text = "";
                 return;
             }
-            float aa = float.Parse(textBox3.Text);
+            float port = float.Parse(textBox3.Text);
             // The range check accepts 0 through 65535 inclusive.
-            if (aa < 0 || aa > 65535)
+            if (port < 0 || port > 65535)
             {
                 MessageBox.Show("设置的数值超过范围，端口号的范围是0到65535，请重新输入！", "Lccee提示");
                 textBox3.Text = "";
@@ -200,8 +200,8 @@ namespace CalriNo
                 textBox1.Text = "";
                 return;
             }
-            float aa = float.Parse(textBox1.Text);
-            if (aa < 0 || aa > 65535)
+            float port = float.Parse(textBox1.Text);
+            if (port < 0 || port > 65535)
             {
                 MessageBox.Show("设置的数值超过范围，端口号的范围是0到65535，请重新输入！", "Lccee提示");
                 textBox1.Text = "";

@@ -32,12 +32,12 @@ namespace CalriNo
             try
             {
                 #region
-                string[] apche = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
+                string[] serverConfig = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
 
                 // Config line 1 is the PHP folder; the first line of its PHP_Pack_m.ini names the
                 // folder under the system temp path.
-                string[] apche_php_Path = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\" + apche[1] + "\\PHP_Pack_m.ini", Encoding.Default);
-                string fileDir = System.IO.Path.GetTempPath() + apche_php_Path[0];
+                string[] packIni = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\" + serverConfig[1] + "\\PHP_Pack_m.ini", Encoding.Default);
+                string fileDir = System.IO.Path.GetTempPath() + packIni[0];
                 Process  process = new Process();
                     process.StartInfo.FileName = "cmd.exe";
                     process.StartInfo.UseShellExecute = false;
@@ -72,7 +72,7 @@ namespace CalriNo
             Environment.Exit(0);
         }
 
-        private void startmsql_Load(object sender, EventArgs e)
+        private void RepairForm_Load(object sender, EventArgs e)
         {
             Thread thread = new Thread(xiancheng);
             thread.IsBackground = true;
@@ -128,7 +128,7 @@ namespace CalriNo
             this.Text = "识别进度";
             this.TopMost = true;
             base.TransparencyKey = System.Drawing.Color.White;
-            base.Load += new EventHandler(this.startmsql_Load);
+            base.Load += new EventHandler(this.RepairForm_Load);
             ((ISupportInitialize)this.pictureBox1).EndInit();
             base.ResumeLayout(false);
         }

@@ -38,10 +38,10 @@ namespace CalriNo
             process.StartInfo.RedirectStandardOutput = true;
             process.StartInfo.CreateNoWindow = true;
             process.Start();
-            string[] apche = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
+            string[] serverConfig = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
             // Config line 0 names the web server; only the exact text "Nginx-PHPWNMP" takes the
             // Nginx path, anything else is treated as the Apache service.
-            if (apche[0]=="Nginx-PHPWNMP")
+            if (serverConfig[0]=="Nginx-PHPWNMP")
             {
                 // /d also switches drive, so nginx.exe is found in the bundled folder.
                 process.StandardInput.WriteLine("cd /d \"" + AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\"");
@@ -115,7 +115,7 @@ namespace CalriNo
             this.Close();
         }
 
-        private void startmsql_Load(object sender, EventArgs e)
+        private void uninstall_Load(object sender, EventArgs e)
         {
             Thread thread = new Thread(xiancheng);
             thread.IsBackground = true;
@@ -171,7 +171,7 @@ namespace CalriNo
             this.Text = "识别进度";
             this.TopMost = true;
             base.TransparencyKey = System.Drawing.Color.White;
-            base.Load += new EventHandler(this.startmsql_Load);
+            base.Load += new EventHandler(this.uninstall_Load);
             ((ISupportInitialize)this.pictureBox1).EndInit();
             base.ResumeLayout(false);
         }
