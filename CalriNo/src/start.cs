@@ -29,8 +29,8 @@ namespace CalriNo
         public void xiancheng()
         {
             #region Nginx
-            string[] filelook = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
-            if (filelook[0] == "Nginx-PHPWNMP")
+            string[] serverConfig = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
+            if (serverConfig[0] == "Nginx-PHPWNMP")
             {
                 if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Nginx-PHPWNMP\htdocs\nginx.htaccess"))
                 {
@@ -90,21 +90,21 @@ namespace CalriNo
                     }
                 }
             }
-            string[] filelookiis = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
-            if (filelookiis[0] == "Nginx-PHPWNMP")
+            string[] systemConfig = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
+            if (systemConfig[0] == "Nginx-PHPWNMP")
             {
-                string[] filefcgi = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
+                string[] nginxConfig = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
                 // The fifth config line set to "1" switches to the site copy under the temp
                 // folder, configured through docs\php.dll instead of conf\nginx.conf.
-                if (filefcgi[4] == "1")
+                if (nginxConfig[4] == "1")
                 {
-                    string spath = AppDomain.CurrentDomain.BaseDirectory;
-                    string[] filep = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
-                    string[] wordp = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\" + filep[1] + @"\PHP_Pack_m.ini", Encoding.Default);
-                    string[] wordp1 = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
+                    string baseDir = AppDomain.CurrentDomain.BaseDirectory;
+                    string[] packConfig = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
+                    string[] packIni = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\" + packConfig[1] + @"\PHP_Pack_m.ini", Encoding.Default);
+                    string[] siteConfig = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
                     // The site path is the temp folder, then the first line of PHP_Pack_m.ini,
                     // then the fourth config line.
-                    if (File.Exists(Path.GetTempPath() + @wordp[0] + @"\" + @wordp1[3] + @"\nginx.htaccess"))
+                    if (File.Exists(Path.GetTempPath() + @packIni[0] + @"\" + @siteConfig[3] + @"\nginx.htaccess"))
                     {
                         string Content = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Nginx-PHPWNMP\docs\php.dll", Encoding.Default);
                         int FirstIndex = Content.IndexOf("nginx.htaccess");
@@ -114,7 +114,7 @@ namespace CalriNo
                         if (nline != 0)
                         {
                             string[] word2 = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Nginx-PHPWNMP\docs\php.dll", Encoding.Default);
-                            string addrb = (Path.GetTempPath() + @wordp[0] + @"\" + @wordp1[3]);
+                            string addrb = (Path.GetTempPath() + @packIni[0] + @"\" + @siteConfig[3]);
                             // Backslashes are turned into forward slashes before the path is
                             // written into the include line.
                             string addra = addrb.Replace(@"\", @"/");
@@ -133,14 +133,14 @@ namespace CalriNo
                         if (nline != 0)
                         {
                             string[] word2 = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Nginx-PHPWNMP\docs\php.dll", Encoding.Default);
-                            word2[nline] = "#            include " + @Path.GetTempPath() + @wordp[0] + @"\" + @wordp1[3] + @"\nginx.htaccess;";
+                            word2[nline] = "#            include " + @Path.GetTempPath() + @packIni[0] + @"\" + @siteConfig[3] + @"\nginx.htaccess;";
                             string str = String.Join("\r\n", word2);
                             File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Nginx-PHPWNMP\docs\php.dll", str, Encoding.Default);
                         }
                     }
                     // In this mode the include in conf\nginx.conf is always commented out, so only
                     // the temp-folder include is active.
-                    if (filefcgi[4] == "1" && filelookiis[0] == "Nginx-PHPWNMP")
+                    if (nginxConfig[4] == "1" && systemConfig[0] == "Nginx-PHPWNMP")
                     {
                         string Content = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Nginx-PHPWNMP\conf\nginx.conf", Encoding.Default);
                         int FirstIndex = Content.IndexOf("nginx.htaccess");
@@ -158,17 +158,17 @@ namespace CalriNo
                     #region
                     {
                         string file1a = AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Nginx-PHPWNMP\docs\php.dll";
-                        string num = "9008";
+                        string fastCgiPort = "9008";
                         foreach (string line1a in File.ReadAllLines(file1a, Encoding.Default))
                         {
                             if (Regex.IsMatch(line1a, @"^\s*fastcgi_pass   127.0.0.1:"))
                             {
                                 string digits = Regex.Replace(line1a, "[^0-9]+", "");
-                                num = digits.Substring(6);
+                                fastCgiPort = digits.Substring(6);
                             }
                         }
-                        string[] files1aa = File.ReadAllLines(spath + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
-                        string wordx = '\u0022' + spath + @"CYDERO_lib\system\nginx_Pack.exe" + '\u0022' + " \u0022" + spath + @"CYDERO_lib\system\php-cgi_Pack.exe" + '\u0022' + " \u0022" + spath + @"CYDERO_lib\" + filelookiis[1] + @"\php-cgi.exe -c " + spath + @"CYDERO_lib\" + filelookiis[1] + @"\php.ini" + '\u0022' + @" -n 2 -i 127.0.0.1 -p " + num;
+                        string[] files1aa = File.ReadAllLines(baseDir + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
+                        string startCommand = '\u0022' + baseDir + @"CYDERO_lib\system\nginx_Pack.exe" + '\u0022' + " \u0022" + baseDir + @"CYDERO_lib\system\php-cgi_Pack.exe" + '\u0022' + " \u0022" + baseDir + @"CYDERO_lib\" + systemConfig[1] + @"\php-cgi.exe -c " + baseDir + @"CYDERO_lib\" + systemConfig[1] + @"\php.ini" + '\u0022' + @" -n 2 -i 127.0.0.1 -p " + fastCgiPort;
                         Process p2 = new Process();
                         p2.StartInfo.FileName = "cmd.exe";
                         p2.StartInfo.UseShellExecute = false;
@@ -176,10 +176,10 @@ namespace CalriNo
                         p2.StartInfo.RedirectStandardOutput = true;
                         p2.StartInfo.CreateNoWindow = true;
                         p2.Start();
-                        p2.StandardInput.WriteLine(wordx);
+                        p2.StandardInput.WriteLine(startCommand);
                         // Nginx is started from its own folder so that relative paths in its
                         // config, such as ../htdocs, resolve.
-                        p2.StandardInput.WriteLine("cd /d \u0022" + spath + @"CYDERO_lib\Nginx-PHPWNMP" + @"""");
+                        p2.StandardInput.WriteLine("cd /d \u0022" + baseDir + @"CYDERO_lib\Nginx-PHPWNMP" + @"""");
                         p2.StandardInput.WriteLine("start nginx");
                         p2.StandardInput.WriteLine("EXIT");
                         string[] filess1a = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\limit.dll", Encoding.UTF8);
@@ -205,10 +205,10 @@ namespace CalriNo
                 }
                 else
                 {
-                    string spath = AppDomain.CurrentDomain.BaseDirectory;
+                    string baseDir = AppDomain.CurrentDomain.BaseDirectory;
 
                     string file1a = AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Nginx-PHPWNMP\conf\nginx.conf";
-                    string num = "9008";
+                    string fastCgiPort = "9008";
                     foreach (string line1a in File.ReadAllLines(file1a, Encoding.Default))
                     {
                         if (Regex.IsMatch(line1a, @"^\s*fastcgi_pass   127.0.0.1:"))
@@ -216,11 +216,11 @@ namespace CalriNo
                             string digits = Regex.Replace(line1a, "[^0-9]+", "");
                             // Same digit extraction as above: the six IP digits are dropped and
                             // the port is kept, with 9008 as the default.
-                            num = digits.Substring(6);
+                            fastCgiPort = digits.Substring(6);
                         }
                     }
-                    string[] files1aa = File.ReadAllLines(spath + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
-                    string wordx = '\u0022' + spath + @"CYDERO_lib\system\nginx_Pack.exe" + '\u0022' + " \u0022" + spath + @"CYDERO_lib\system\php-cgi_Pack.exe" + '\u0022' + " \u0022" + spath + @"CYDERO_lib\" + filelookiis[1] + @"\php-cgi.exe -c " + spath + @"CYDERO_lib\" + filelookiis[1] + @"\php.ini" + '\u0022' + @" -n 2 -i 127.0.0.1 -p " + num;
+                    string[] files1aa = File.ReadAllLines(baseDir + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
+                    string startCommand = '\u0022' + baseDir + @"CYDERO_lib\system\nginx_Pack.exe" + '\u0022' + " \u0022" + baseDir + @"CYDERO_lib\system\php-cgi_Pack.exe" + '\u0022' + " \u0022" + baseDir + @"CYDERO_lib\" + systemConfig[1] + @"\php-cgi.exe -c " + baseDir + @"CYDERO_lib\" + systemConfig[1] + @"\php.ini" + '\u0022' + @" -n 2 -i 127.0.0.1 -p " + fastCgiPort;
                     Process p2 = new Process();
                     p2.StartInfo.FileName = "cmd.exe";
                     p2.StartInfo.UseShellExecute = false;
@@ -228,8 +228,8 @@ namespace CalriNo
                     p2.StartInfo.RedirectStandardOutput = true;
                     p2.StartInfo.CreateNoWindow = true;
                     p2.Start();
-                    p2.StandardInput.WriteLine(wordx);
-                    p2.StandardInput.WriteLine("cd /d \u0022" + spath + @"CYDERO_lib\Nginx-PHPWNMP" + @"""");
+                    p2.StandardInput.WriteLine(startCommand);
+                    p2.StandardInput.WriteLine("cd /d \u0022" + baseDir + @"CYDERO_lib\Nginx-PHPWNMP" + @"""");
                     p2.StandardInput.WriteLine("start nginx");
                     p2.StandardInput.WriteLine("EXIT");
                     string[] filess1a = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\limit.dll", Encoding.UTF8);
@@ -252,9 +252,9 @@ namespace CalriNo
             else
             {
                 #region apache
-                string spath = AppDomain.CurrentDomain.BaseDirectory;
-                string[] filefcgi = File.ReadAllLines(spath + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
-                if (filefcgi[4] == "1")
+                string baseDir = AppDomain.CurrentDomain.BaseDirectory;
+                string[] apacheConfig = File.ReadAllLines(baseDir + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
+                if (apacheConfig[4] == "1")
                 {
                     string file1aa = AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\system\Record.dll";
                     string file2aa = AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12.dll";
@@ -313,7 +313,7 @@ namespace CalriNo
                         // The DocumentRoot is the temp site folder. "Apache_tp" appends \public,
                         // while the Directory block below keeps the folder without \public.
                         word[nline1] = "    DocumentRoot \u0022" + @Path.GetTempPath() + @word1[0] + @"\" + @filess[3] + '\u0022';
-                        if (filelookiis[0] == "Apache_tp")
+                        if (systemConfig[0] == "Apache_tp")
                         {
                             word[nline1] = "    DocumentRoot \u0022" + @Path.GetTempPath() + @word1[0] + @"\" + @filess[3] + @"\public" + '\u0022';
                         }
@@ -333,7 +333,7 @@ namespace CalriNo
                         string str = String.Join("\r\n", word);
                         File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12a.dll", str);
                     }
-                    string wordx = '\u0022' + spath + @"CYDERO_lib\Apache\bin\httpd.exe" + '\u0022' + " -f \u0022" + spath + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12.dll" + '\u0022' + " -k install -n .CalriNo_Apache";
+                    string installCommand = '\u0022' + baseDir + @"CYDERO_lib\Apache\bin\httpd.exe" + '\u0022' + " -f \u0022" + baseDir + @"CYDERO_lib\Apache\bin\apr_crypto_openssl1-12.dll" + '\u0022' + " -k install -n .CalriNo_Apache";
                     Process p = new Process();
                     p.StartInfo.FileName = "cmd.exe";
                     p.StartInfo.UseShellExecute = false;
@@ -346,7 +346,7 @@ namespace CalriNo
                     // config given by -f, and the config must exist before "net start".
                     p.StandardInput.WriteLine("net stop .CalriNo_Apache");
                     p.StandardInput.WriteLine("sc delete .CalriNo_Apache");
-                    p.StandardInput.WriteLine(wordx);
+                    p.StandardInput.WriteLine(installCommand);
                     p.StandardInput.WriteLine("net start .CalriNo_Apache");
                     p.StandardInput.WriteLine("EXIT");
                     // Reading all output waits until cmd runs EXIT, so the service state checked
@@ -355,8 +355,8 @@ namespace CalriNo
                 }
                 else
                 {
-                    string[] files1ab = File.ReadAllLines(spath + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
-                    string wordx = '\u0022' + spath + @"CYDERO_lib\Apache\bin\httpd.exe" + '\u0022' + " -f \u0022" + spath + @"CYDERO_lib\Apache\conf\cydero.com\cydero.com-privolia.com-5.6.conf" + '\u0022' + " -k install -n .CalriNo_Apache";
+                    string[] files1ab = File.ReadAllLines(baseDir + @"CYDERO_lib\system\phpsys_cydero.config", Encoding.Default);
+                    string installCommand = '\u0022' + baseDir + @"CYDERO_lib\Apache\bin\httpd.exe" + '\u0022' + " -f \u0022" + baseDir + @"CYDERO_lib\Apache\conf\cydero.com\cydero.com-privolia.com-5.6.conf" + '\u0022' + " -k install -n .CalriNo_Apache";
                     Process p = new Process();
                     p.StartInfo.FileName = "cmd.exe";
                     p.StartInfo.UseShellExecute = false;
@@ -366,7 +366,7 @@ namespace CalriNo
                     p.Start();
                     p.StandardInput.WriteLine("net stop .CalriNo_Apache");
                     p.StandardInput.WriteLine("sc delete .CalriNo_Apache");
-                    p.StandardInput.WriteLine(wordx);
+                    p.StandardInput.WriteLine(installCommand);
                     p.StandardInput.WriteLine("net start .CalriNo_Apache");
                     p.StandardInput.WriteLine("EXIT");
                     string output = p.StandardOutput.ReadToEnd();
