@@ -1117,35 +1117,33 @@ namespace CalriNo
 
 		private void OpenSiteMenuItem_Click(object sender, EventArgs e)
 		{
-			string[] array = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
-			if (array[0] == "Nginx-PHPWNMP")
+			string[] serverConfig = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
+			if (serverConfig[0] == "Nginx-PHPWNMP")
 			{
-				string[] array2 = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
-				if (array2[4] == "1")
+				string[] nginxConfig = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\system\\phpsys_cydero.config", Encoding.Default);
+				if (nginxConfig[4] == "1")
 				{
-					string path = AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll";
-					string[] array3 = File.ReadAllLines(path, Encoding.Default);
-					foreach (string input in array3)
+					string listenConfPath = AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\docs\\php.dll";
+					foreach (string line in File.ReadAllLines(listenConfPath, Encoding.Default))
 					{
 						// The Nginx pattern matches any line starting with "listen", with no digit
 						// check. A commented or multi-number listen line can therefore produce an
 						// odd port.
-						if (Regex.IsMatch(input, "^\\s*listen\\s*"))
+						if (Regex.IsMatch(line, "^\\s*listen\\s*"))
 						{
-							string port = Regex.Replace(input, "[^0-9]+", "");
+							string port = Regex.Replace(line, "[^0-9]+", "");
 							Process.Start("http://localhost:" + port + "/");
 						}
 					}
 				}
 				else
 				{
-					string path2 = AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf";
-					string[] array4 = File.ReadAllLines(path2, Encoding.Default);
-					foreach (string input3 in array4)
+					string listenConfPath = AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Nginx-PHPWNMP\\conf\\nginx.conf";
+					foreach (string line in File.ReadAllLines(listenConfPath, Encoding.Default))
 					{
-						if (Regex.IsMatch(input3, "^\\s*listen\\s*"))
+						if (Regex.IsMatch(line, "^\\s*listen\\s*"))
 						{
-							string port = Regex.Replace(input3, "[^0-9]+", "");
+							string port = Regex.Replace(line, "[^0-9]+", "");
 							Process.Start("http://localhost:" + port + "/");
 						}
 					}
@@ -1153,13 +1151,12 @@ namespace CalriNo
 			}
 			else
 			{
-				string path3 = AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Apache\\conf\\extra\\PHP_Pack.ini";
-				string[] array5 = File.ReadAllLines(path3, Encoding.Default);
-				foreach (string input5 in array5)
+				string listenConfPath = AppDomain.CurrentDomain.BaseDirectory + "CYDERO_lib\\Apache\\conf\\extra\\PHP_Pack.ini";
+				foreach (string line in File.ReadAllLines(listenConfPath, Encoding.Default))
 				{
-					if (Regex.IsMatch(input5, "^\\s*Listen\\s*\\d+$"))
+					if (Regex.IsMatch(line, "^\\s*Listen\\s*\\d+$"))
 					{
-						string port = Regex.Replace(input5, "[^0-9]+", "");
+						string port = Regex.Replace(line, "[^0-9]+", "");
 						Process.Start("http://localhost:" + port + "/");
 					}
 				}
